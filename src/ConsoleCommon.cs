@@ -32,7 +32,7 @@ internal static class ConsoleCommon
         string s_err;
         // Any non-empty error string is fatal, so Initialize has to set s_err, at least to an
         // empty string, on success.
-        AppCore.Initialize(out s_err);
+        App.Initialize(out s_err);
         if (s_err.Length > 0)
         {
             Console.WriteLine(Messages.StartupErrorText() + " (" + s_err + "). " + Messages.ExitText() + ".");

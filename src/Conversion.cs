@@ -69,11 +69,11 @@ using System.Linq;
                 {
                     typeWithoutArrayOrTypeArguments = type2;
                 }
-                typeInFull = TypeNameConversion.ConvertTypeName(typeWithoutArrayOrTypeArguments);
+                typeInFull = TypeHandling.ConvertTypeName(typeWithoutArrayOrTypeArguments);
                 return true;
             }
 
-            TypeNameConversion.SplitParameterDeclaration(type, out typeWithoutArrayOrTypeArguments, out typeInFull, out typeArguments, out arrayDimension, out string paramName);
+            TypeHandling.ParseType(type, out typeWithoutArrayOrTypeArguments, out typeInFull, out typeArguments, out arrayDimension, out string paramName);
             paramName = paramName.Trim();
 
             parameterName = Identifiers.GetIdentifierAt(paramName, 0);
@@ -106,7 +106,7 @@ using System.Linq;
             if (WordSearch.IndexOfWord(perFileMethodOrConstructor, "strictfp ", 0, true) > -1)
             {
                 perFileMethodOrConstructor = WordSearch.ReplaceWord(perFileMethodOrConstructor, "strictfp ", "", false, true);
-                ConversionNotes.Add(NoteKind.Strictfp);
+                ConversionNotes.Add(Warnings.Strictfp);
             }
             if (WordSearch.IndexOfWord(perFileMethodOrConstructor, "synchronized", 0, true) > -1)
             {
@@ -128,7 +128,7 @@ using System.Linq;
                 {
                     perFileMethodOrConstructor = perFileMethodOrConstructor + ";";
                 }
-                ConversionNotes.Add(NoteKind.MethodThrowsClause);
+                ConversionNotes.Add(Warnings.MethodThrowsClause);
             }
             // Only a static void method named main is renamed, and never inside an interface.
             if (!isInterface && WordSearch.IndexOfKeyword(perFileMethodOrConstructor, Keywords.Static + " " + Keywords.Void + " main", 0, true) > -1)
@@ -254,7 +254,7 @@ using System.Linq;
                     }
                     if (addConstructorExplicitlyImplemented)
                     {
-                        ConversionNotes.Add(NoteKind.ConstructorOutsideOfClass);
+                        ConversionNotes.Add(Warnings.ConstructorOutsideOfClass);
                         isConstructor = true;
                     }
                 }
@@ -285,7 +285,7 @@ using System.Linq;
                 {
                     statementHasPlaceholderComment = true;
                 }
-                ModifierConversion.ConvertModifiers(ref perFileMethodOrConstructor, statementHasPlaceholderComment);
+                ModifiersAndAnnotationsHelperMethods.convertAccessModifier(ref perFileMethodOrConstructor, statementHasPlaceholderComment);
                 if (Options.Instance.UseInternalForGenericPrivateMembers)
                 {
                     if (ConversionState.Instance.MethodTypeParameters.Length > 0)
@@ -302,7 +302,7 @@ using System.Linq;
             {
                 TypeParsing.SplitType(methodInfoBeforeParameterList, out string methodTypeID, out string methodTypeArguments, out string methodTypeArrayDimension);
 
-                string convertedMethodType = TypeNameConversion.ConvertTypeName(methodTypeID);
+                string convertedMethodType = TypeHandling.ConvertTypeName(methodTypeID);
 
                 // Primitive return types, and other value types unless the option limits this to
                 // primitives, are wrapped as System.Nullable<T>; types that already carry type
@@ -414,7 +414,7 @@ using System.Linq;
                                         // the parameter types list is dropped.
                                         if (isConstructor && TextSearch.IndexOfText(typeArguments, "JavaToCSharpGenericWildcard extends ") > -1)
                                         {
-                                            ConversionNotes.Add(NoteKind.WildcardGenericsInConstructorParametersSimplified);
+                                            ConversionNotes.Add(Warnings.WildcardGenericsInConstructorParametersSimplified);
                                             methodParameterTypes = null;
                                             typeArguments = typeArguments.Replace("JavaToCSharpGenericWildcard extends ", "");
                                         }
@@ -433,7 +433,7 @@ using System.Linq;
                                             ConversionState.Instance.AddGenericTypeParameter(newParameter);
                                             if (isConstructor)
                                             {
-                                                ConversionNotes.Add(NoteKind.WildcardGenericsInConstructorParameters);
+                                                ConversionNotes.Add(Warnings.WildcardGenericsInConstructorParameters);
                                                 methodParameterTypes = null;
                                             }
                                             else
@@ -494,7 +494,7 @@ using System.Linq;
                             }
                             else
                             {
-                                ConversionNotes.Add(NoteKind.FinalParameter);
+                                ConversionNotes.Add(Warnings.FinalParameter);
                             }
                         }
 
@@ -829,7 +829,7 @@ internal static class TypeDeclarationConversion
 
         // isFinal has to be read before final is replaced by sealed.
         isFinal = WordSearch.IndexOfWord(classDeclaration, Keywords.Final, 0, true) > -1;
-        ModifierConversion.ConvertModifiers(ref classDeclaration, true);
+        ModifiersAndAnnotationsHelperMethods.convertAccessModifier(ref classDeclaration, true);
         classDeclaration = WordSearch.ReplaceWord(classDeclaration, Keywords.Final, Keywords.Sealed, false, true);
     }
 
@@ -882,6 +882,6 @@ internal static class TypeDeclarationConversion
                 }
             }
         }
-        ModifierConversion.ConvertModifiers(ref classDeclaration, true);
+        ModifiersAndAnnotationsHelperMethods.convertAccessModifier(ref classDeclaration, true);
     }
 }

@@ -1,18 +1,18 @@
-public enum CommentKind
+public enum WarningLevel
 {
     Note,
     Warning,
     Task
 }
-public sealed class ConverterComment
+public sealed class Warning
 {
     private readonly string _text;
 
-    public CommentKind Kind {get;}
+    public WarningLevel Kind {get;}
 
     public bool IsFlagged {get;}
 
-    public ConverterComment(string text, CommentKind kind, bool isFlagged)
+    public Warning(string text, WarningLevel kind, bool isFlagged)
     {
         _text = text;
         this.Kind = kind;
@@ -29,16 +29,16 @@ public sealed class ConverterComment
     {
         get
         {
-            // Options.Current is read on every access, so a prefix change shows in later reads. An
+            // Options.Instance is read on every access, so a prefix change shows in later reads. An
             // unlisted kind yields an empty string, not unprefixed text.
             switch (Kind)
             {
-                case CommentKind.Note:
-                    return Options.Current.NotePrefix + _text;
-                case CommentKind.Warning:
-                    return Options.Current.WarningPrefix + _text;
-                case CommentKind.Task:
-                    return Options.Current.TaskPrefix + _text;
+                case WarningLevel.Note:
+                    return Options.Instance.NotePrefix + _text;
+                case WarningLevel.Warning:
+                    return Options.Instance.WarningPrefix + _text;
+                case WarningLevel.Task:
+                    return Options.Instance.TaskPrefix + _text;
                 default:
                     return "";
             };

@@ -5,14 +5,13 @@ internal static class Dictionaries
 	/// <summary>
 	/// Fills the warning table with the entries each converter component contributes, then the
 	/// entries owned by this file. Dictionary.Add throws on a duplicate key, so a Warnings value
-	/// must be registered exactly once across Utility, AbstractWindow and this list.
+	/// must be registered exactly once across Utility and this list.
 	/// </summary>
 	public static void AddEnum_warningsDictionaryItems(Dictionary<Warnings, Warning> warningsDictionary)
 	{
-		// Utility and AbstractWindow add their own entries first. Any key they register must not
+		// Utility adds its own entries first. Any key it registers must not
 		// be repeated below, or the call throws part way through filling the table.
 		Utility.AddEnum_warningsDictionaryItems(warningsDictionary);
-		AbstractWindow.AddEnum_warningsDictionaryItems(warningsDictionary);
 		// Messages end with a colon because the converted code they refer to follows them. The
 		// last argument is a per-entry flag, false for most enum and record entries and true for
 		// some warnings and notes.

@@ -9,12 +9,12 @@ internal static class FolderConverterRunner
     {
         if (s_folderIn.Length == 0)
         {
-            Console.WriteLine("Select a folder for the " + AppCore.sSourceFileType + " source files.");
+            Console.WriteLine("Select a folder for the " + App.sSourceFileType + " source files.");
             return false;
         }
         else if (!Directory.Exists(s_folderIn))
         {
-            Console.WriteLine("The " + AppCore.sSourceFileType + " source folder specified was not found.");
+            Console.WriteLine("The " + App.sSourceFileType + " source folder specified was not found.");
             return false;
         }
         else
@@ -35,11 +35,11 @@ internal static class FolderConverterRunner
 
         List<string> a_files = new List<string>();
 
-        FileIO.CollectFiles(s_folderIn, "*" + AppCore.sSourceFileExt, a_files);
+        FileIO.CollectFiles(s_folderIn, "*" + App.sSourceFileExt, a_files);
 
         if (a_files.Count == 0)
         {
-            Console.WriteLine("No " + AppCore.sSourceFileType + " source files were found in the folder specified.");
+            Console.WriteLine("No " + App.sSourceFileType + " source files were found in the folder specified.");
             return false;
         }
 
@@ -54,7 +54,7 @@ internal static class FolderConverterRunner
         worker.Run();
         int convertedFileCount = worker.ConvertedFileCount;
         // After a cancel, no report is written and no other files are copied.
-        if (AppCore.Cancelled)
+        if (App.CancellationRequested)
         {
             Console.WriteLine("The folder conversion was cancelled.");
             return false;
@@ -77,6 +77,8 @@ internal static class FolderConverterRunner
         // The options file is always the last argument, so it is left out of the count. For
         // example, 3 arguments with ".opt" give 2 path arguments.
         int argsMax = b_optionsFile ? args.Length - 1 : args.Length;
+        if (b_optionsFile)
+            AppInitializer.LoadOptions(Path.GetFullPath(args[args.Length - 1].Trim()));
 
         if (argsMax == 2)
         {
@@ -129,8 +131,8 @@ internal static class FolderConverterRunner
         }
     }
 
-    static void ConvertUnit(ConversionUnit f)
+    static void ConvertUnit(FileConverter f)
     {
-        f.Run();
+        f.Convert();
     }
 }

@@ -4,7 +4,7 @@ internal static class ModifiersAndAnnotationsHelperMethods
 {
     private static readonly IReadOnlyDictionary<string, string> KeywordsToReplace = new Dictionary<string, string>
     {
-        { JavaKeyword.SUPER, JavaKeyword.BASE }
+        { Keywords.Super, Keywords.Base }
     };
 
     public static void convertAccessModifierMemberRestrictions(ref string str)
@@ -22,10 +22,10 @@ internal static class ModifiersAndAnnotationsHelperMethods
         if (!JavaSourceHelper.hasAccessModifier(str))
         {
             if (forMethod)
-                str = StringHelperClass.LeadingWhitespace(str) + JavaKeyword.INTERNAL + " " + str.Trim();
+                str = StringUtil.LeadingWhitespace(str) + Keywords.Internal + " " + str.Trim();
         }
         else
-            str = StringHelperClass.StringReplaceIgnoreCase(str, JavaKeyword.PROTECTED, JavaKeyword.PROTECTED + " " + JavaKeyword.INTERNAL, false, true);
+            str = WordSearch.ReplaceWord(str, Keywords.Protected, Keywords.Protected + " " + Keywords.Internal, false, true);
     }
 
     public static void convertCasingForClassAndInterfaceAccessModifier(ref string str, string modifier, ref string accessModifierLeft, ref int accessModifierIndex, ref int sourceToParseIndex, ref int modifierIndex)
@@ -36,7 +36,7 @@ internal static class ModifiersAndAnnotationsHelperMethods
         // A leading public or internal modifier, plus its trailing separator character, is removed
         // outright. Both indices are moved back so that they still point into the shortened
         // string.
-        if (accessModifierLeft == CSharpKeyword.PUBLIC || accessModifierLeft == CSharpKeyword.INTERNAL)
+        if (accessModifierLeft == Keywords.Public || accessModifierLeft == Keywords.Internal)
         {
             str = str.Remove(accessModifierIndex, accessModifierLeft.Length + 1);
             sourceToParseIndex = accessModifierIndex;
@@ -51,9 +51,9 @@ internal static class ModifiersAndAnnotationsHelperMethods
         // When the left word parses as a type whose name matches the modifier only up to case, it
         // is rewritten in place with the modifier's casing. Both indices shift by the change in
         // length.
-        if (!TypeNameHelper.EqualsIgnoreCase(accessModifierLeft, modifier) && TypeNameHelper.TryParseType(accessModifierLeft, out typeRight, out delimeter, out spareDelimeterString, false, false) && TypeNameHelper.EqualsIgnoreCase(typeRight, modifier))
+        if (!StringUtil.EqualsIgnoreCase(accessModifierLeft, modifier) && TypeParsing.TryParseType(accessModifierLeft, out typeRight, out delimeter, out spareDelimeterString, false, false) && StringUtil.EqualsIgnoreCase(typeRight, modifier))
         {
-            str = StringFunctions.StringReplace(str, accessModifierIndex, accessModifierLeft.Length, modifier);
+            str = TextSearch.ReplaceRange(str, accessModifierIndex, accessModifierLeft.Length, modifier);
             int difference = modifier.Length - accessModifierLeft.Length;
             sourceToParseIndex = sourceToParseIndex + difference;
             modifierIndex = modifierIndex + difference;
@@ -66,7 +66,7 @@ internal static class ModifiersAndAnnotationsHelperMethods
     {
         foreach (string javaKeyword in KeywordsToReplace.Keys)
         {
-            str = StringHelperClass.StringReplaceIgnoreCase(str, javaKeyword, KeywordsToReplace[javaKeyword], true, true);
+            str = WordSearch.ReplaceWord(str, javaKeyword, KeywordsToReplace[javaKeyword], true, true);
         }
     }
 
@@ -78,7 +78,7 @@ internal static class ModifiersAndAnnotationsHelperMethods
     {
         foreach (KeyValuePair<string, string> keyword in KeywordsToReplace)
         {
-            str = StringHelperClass.StringReplaceIgnoreCase(str, keyword.Value, keyword.Key, true, true);
+            str = WordSearch.ReplaceWord(str, keyword.Value, keyword.Key, true, true);
         }
     }
 
@@ -88,50 +88,50 @@ internal static class ModifiersAndAnnotationsHelperMethods
         // The search runs right to left, so replacing "instanceof" with the shorter "is" never
         // moves positions that are still to be scanned. Passing nextIndex - 1 guarantees the loop
         // makes progress, and it ends once index 0 is reached.
-        while (nextIndex > 0 && (nextIndex = StringHelperClass.LastIndexOfIgnoreCase(str, "instanceof", nextIndex - 1, true)) > -1)
+        while (nextIndex > 0 && (nextIndex = WordSearch.LastIndexOfWord(str, "instanceof", nextIndex - 1, true)) > -1)
         {
-            if (App.StopRequested) return;
+            if (App.CancellationRequested) return;
             int instanceofIndex = nextIndex;
 
             int startOfType = nextIndex + "instanceof".Length;
 
-            string type = TypeStringHelper.ReadType(str, startOfType, TypeReadOptions.None).Trim();
+            string type = TypeParsing.ReadType(str, startOfType, TypeListOptions.None).Trim();
 
             if (type.Length > 0)
             {
-                int endOfType = StringFunctions.IndexOf(str, type, startOfType) + type.Length;
+                int endOfType = TextSearch.IndexOfText(str, type, startOfType) + type.Length;
 
                 if (endOfType < str.Length && javaInstance != null)
                 {
-                    string afterInstance = WordHelper.NextWord(str, endOfType);
+                    string afterInstance = WordSearch.NextWord(str, endOfType);
 
                     // A following word that is not a C# keyword is taken as a variable declared by
                     // the pattern. It is registered with the converted type, scoped at the current
                     // variable count.
-                    if (afterInstance.Length > 0 && !CSharpKeyword.isKeyword(afterInstance))
+                    if (afterInstance.Length > 0 && !Keywords.IsCSharpKeyword(afterInstance))
                     {
                         string typeName, genericArguments, arraySuffix;
-                        TypeStringHelper.SplitType(type, out typeName, out genericArguments, out arraySuffix);
-                        string convertedTypeName = ConversionHelperMethods.convertTypeName(typeName);
-                        TypeRegistry.Instance.AddVariable(afterInstance, convertedTypeName, javaInstance.Variables.Count, false, genericArguments, arraySuffix, typeName);
+                        TypeParsing.SplitType(type, out typeName, out genericArguments, out arraySuffix);
+                        string convertedTypeName = TypeHandling.ConvertTypeName(typeName);
+                        TypeDatabase.Instance.AddVariable(afterInstance, convertedTypeName, javaInstance.Variables.Count, false, genericArguments, arraySuffix, typeName);
 
-                        if (DebugSettings.Enabled)
+                        if (ProgramTrace.Enabled)
                         {
-                            DebugLog.Write(convertedTypeName);
+                            ProgramTrace.Write(convertedTypeName);
                         }
                     }
                 }
                 else
                 {
-                    if (DebugSettings.Enabled)
+                    if (ProgramTrace.Enabled)
                     {
-                        DebugLog.Write(type);
+                        ProgramTrace.Write(type);
                     }
                 }
 
                 // "instanceof" is replaced even when no pattern variable is found. Any type read
                 // after it turns the check into "is".
-                str = StringFunctions.StringReplace(str, instanceofIndex, "instanceof".Length, "is");
+                str = TextSearch.ReplaceRange(str, instanceofIndex, "instanceof".Length, "is");
             }
         }
     }
@@ -143,7 +143,7 @@ internal static class ModifiersAndAnnotationsHelperMethods
     public static void convertAngleBrackets(ref string str, List<string> constraints)
     {
         List<string> constraintTypes;
-        if (Options.Settings.UnconstrainedGenericsAreNullable)
+        if (Options.Instance.UnconstrainedGenericsAreNullable)
         {
             constraintTypes = new List<string>();
         }
@@ -153,9 +153,9 @@ internal static class ModifiersAndAnnotationsHelperMethods
         }
 
         int startingAngleBracketIndex = -1;
-        while ((startingAngleBracketIndex = StringHelperClass.IndexOfStart(str, '<', startingAngleBracketIndex + 1)) > -1)
+        while ((startingAngleBracketIndex = TextSearch.IndexOfText(str, "<", startingAngleBracketIndex + 1)) > -1)
         {
-            if (App.StopRequested) return;
+            if (App.CancellationRequested) return;
 
             // A "<<" is skipped as a pair. The loop restarts one past the second '<', so a shift
             // operator is never read as a generic argument list.
@@ -166,9 +166,9 @@ internal static class ModifiersAndAnnotationsHelperMethods
             }
 
             int endingAngleBracketIndex;
-            if ((endingAngleBracketIndex = SubstringHelperClass.IndexOfEndingAngleBracket(str, startingAngleBracketIndex)) > -1)
+            if ((endingAngleBracketIndex = Brackets.FindClosingAngleBracket(str, startingAngleBracketIndex)) > -1)
             {
-                string angleBracketsContent = SubstringHelperClass.StringBetweenTokens(str, startingAngleBracketIndex);
+                string angleBracketsContent = Brackets.GetInnerText(str, startingAngleBracketIndex);
 
                 string newAngleBracketString = "<";
 
@@ -179,37 +179,37 @@ internal static class ModifiersAndAnnotationsHelperMethods
                     // parsing below treats it like an ordinary type name. The same span of str is
                     // rewritten so the closing bracket can be searched again.
                     string tempAngleBracketsContent = angleBracketsContent.Replace("?", "JavaToCSharpGenericWildcard");
-                    str = StringFunctions.StringReplace(str, startingAngleBracketIndex + 1, angleBracketsContent.Length, tempAngleBracketsContent);
+                    str = TextSearch.ReplaceRange(str, startingAngleBracketIndex + 1, angleBracketsContent.Length, tempAngleBracketsContent);
 
                     // The content length can change after the wildcard replacement, so the closing
                     // bracket index found earlier may be stale and is looked up again.
-                    endingAngleBracketIndex = SubstringHelperClass.IndexOfEndingAngleBracket(str, startingAngleBracketIndex);
+                    endingAngleBracketIndex = Brackets.FindClosingAngleBracket(str, startingAngleBracketIndex);
 
-                    string[] genericsParts = StringHelperClass.SplitOutsideBrackets(tempAngleBracketsContent, ',', false);
+                    string[] genericsParts = WordSearch.SplitOutsideBrackets(tempAngleBracketsContent, ',', false);
                     for (int i = 0; i < genericsParts.Length; i++)
                     {
-                        string wildcardLeftType = WordHelper.NextWord(genericsParts[i], 0);
+                        string wildcardLeftType = WordSearch.NextWord(genericsParts[i], 0);
 
                         // A "super" bound reaches this point already rewritten to "base" by
                         // convertKeywords. C# has no lower-bound constraint, so only the leading
                         // name is kept and a warning is recorded.
-                        if (StringFunctions.IndexOf(genericsParts[i], " " + JavaKeyword.BASE) > -1)
+                        if (TextSearch.IndexOfText(genericsParts[i], " " + Keywords.Base) > -1)
                         {
-                            Statistics.addWarning(WarningMessages.GenericSuperConstraint);
+                            ConversionNotes.Add(Warnings.GenericSuperConstraint);
                             genericsParts[i] = wildcardLeftType;
                         }
 
-                        if (DebugSettings.Enabled)
+                        if (ProgramTrace.Enabled)
                         {
-                            DebugLog.Write(wildcardLeftType);
+                            ProgramTrace.Write(wildcardLeftType);
                         }
 
                         if (wildcardLeftType != genericsParts[i].Trim())
                         {
-                            if (StringFunctions.StartsWith(StringFunctions.Trim(genericsParts[i]), wildcardLeftType + "["))
+                            if (StringUtil.StartsWith(genericsParts[i].Trim(), wildcardLeftType + "["))
                             {
                                 int firstLeftBracket = genericsParts[i].IndexOf('[');
-                                if (SubstringHelperClass.IndexOfEndingSquareBracket(genericsParts[i], firstLeftBracket) != genericsParts[i].TrimEnd().Length - 1)
+                                if (Brackets.FindClosingSquareBracket(genericsParts[i], firstLeftBracket) != genericsParts[i].TrimEnd().Length - 1)
                                 {
                                     failedConversion = true;
                                     break;
@@ -218,10 +218,10 @@ internal static class ModifiersAndAnnotationsHelperMethods
                             }
                             else
                             {
-                                if (StringHelperClass.RegexSearch(genericsParts[i], 0, wildcardLeftType + " " + JavaKeyword.EXTENDS, true, true))
+                                if (WordSearch.IndexOfWord(genericsParts[i], wildcardLeftType + " " + Keywords.Extends, 0, true) > -1)
                                 {
-                                    int indexOfExtends = StringHelperClass.IndexOfIgnoreCase(genericsParts[i], JavaKeyword.EXTENDS, 0, true);
-                                    string[] constraintsList = StringHelperClass.SplitOutsideBrackets(genericsParts[i].Substring(indexOfExtends + JavaKeyword.EXTENDS.Length).Trim(), '&', false);
+                                    int indexOfExtends = WordSearch.IndexOfWord(genericsParts[i], Keywords.Extends, 0, true);
+                                    string[] constraintsList = WordSearch.SplitOutsideBrackets(genericsParts[i].Substring(indexOfExtends + Keywords.Extends.Length).Trim(), '&', false);
                                     string constraintsString = "";
                                     // Java's "A & B" intersection bound becomes the C# constraint
                                     // list "A, B".
@@ -243,7 +243,7 @@ internal static class ModifiersAndAnnotationsHelperMethods
                                     if (wildcardLeftType != "JavaToCSharpGenericWildcard")
                                         genericsParts[i] = genericsParts[i].Substring(0, indexOfExtends).Trim();
                                 }
-                                else if (!StringFunctions.StartsWith(StringFunctions.Trim(genericsParts[i]), wildcardLeftType + "<"))
+                                else if (!StringUtil.StartsWith(genericsParts[i].Trim(), wildcardLeftType + "<"))
                                 {
                                     failedConversion = true;
                                     break;
@@ -256,9 +256,9 @@ internal static class ModifiersAndAnnotationsHelperMethods
                             newAngleBracketString += ", ";
                         }
 
-                        if (Options.Settings.UnconstrainedGenericsAreNullable)
+                        if (Options.Instance.UnconstrainedGenericsAreNullable)
                         {
-                            if (TypeRegistry.Instance.IsPrimitiveType(genericsParts[i].Trim()) || (!Options.Settings.OnlyPrimitiveTypeArgumentsAreNullable && TypeRegistry.Instance.IsSimpleType(genericsParts[i].Trim())))
+                            if (TypeDatabase.Instance.IsPrimitiveType(genericsParts[i].Trim()) || (!Options.Instance.OnlyPrimitiveTypeArgumentsAreNullable && TypeDatabase.Instance.IsValueType(genericsParts[i].Trim())))
                             {
                                 if (!constraintTypes.Contains(genericsParts[i].Trim()))
                                 {
@@ -284,31 +284,31 @@ internal static class ModifiersAndAnnotationsHelperMethods
 
                 // The whole "<...>" span, both brackets included, is replaced. For example, start
                 // 4 and end 10 gives a length of 1 + 10 - 4 = 7 characters.
-                str = StringFunctions.StringReplace(str, startingAngleBracketIndex, 1 + endingAngleBracketIndex - startingAngleBracketIndex, newAngleBracketString);
+                str = TextSearch.ReplaceRange(str, startingAngleBracketIndex, 1 + endingAngleBracketIndex - startingAngleBracketIndex, newAngleBracketString);
             }
         }
 
         // Primitive or simple type arguments collected above are wrapped as System.Nullable<T>
         // across the whole string, once for each distinct type. This happens after the loop so
         // that the bracket indices used there stay valid.
-        if (Options.Settings.UnconstrainedGenericsAreNullable && constraintTypes.Count > 0)
+        if (Options.Instance.UnconstrainedGenericsAreNullable && constraintTypes.Count > 0)
         {
             foreach (string constraint in constraintTypes)
             {
-                str = StringHelperClass.StringReplaceIgnoreCase(str, constraint, "System.Nullable<" + constraint + ">", true, true);
+                str = WordSearch.ReplaceWord(str, constraint, "System.Nullable<" + constraint + ">", true, true);
             }
         }
     }
 
     public static void convertNonPublicAccessToPublic(ref string str)
     {
-        if (Options.Settings.ConvertAccessModifiersToPublic)
+        if (Options.Instance.ConvertMembersToPublic)
         {
             // The combined "protected internal" is replaced first. Otherwise the single "internal"
             // replacement would leave "protected public".
-            str = StringHelperClass.StringReplaceIgnoreCase(str, JavaKeyword.PROTECTED + " " + JavaKeyword.INTERNAL, JavaKeyword.PUBLIC, false, true);
-            str = StringHelperClass.StringReplaceIgnoreCase(str, JavaKeyword.INTERNAL, JavaKeyword.PUBLIC, false, true);
-            str = StringHelperClass.StringReplaceIgnoreCase(str, JavaKeyword.PRIVATE_PROTECTED, JavaKeyword.PUBLIC, false, true);
+            str = WordSearch.ReplaceWord(str, Keywords.Protected + " " + Keywords.Internal, Keywords.Public, false, true);
+            str = WordSearch.ReplaceWord(str, Keywords.Internal, Keywords.Public, false, true);
+            str = WordSearch.ReplaceWord(str, Keywords.PrivateProtected, Keywords.Public, false, true);
         }
     }
 
@@ -319,7 +319,7 @@ internal static class ModifiersAndAnnotationsHelperMethods
         // Static imports are handled separately and never reach the general using conversion
         // below. Filtered or excluded lines are dropped, and wildcard static imports are commented
         // out with a warning.
-        if (StringHelperClass.IndexOfIgnoreCase(str, JavaKeyword.STATIC, 0, true) > -1)
+        if (WordSearch.IndexOfWord(str, Keywords.Static, 0, true) > -1)
         {
             if (importFilter.Matches(str))
             {
@@ -333,14 +333,14 @@ internal static class ModifiersAndAnnotationsHelperMethods
                 return;
             }
 
-            if (StringFunctions.IndexOf(str, ".*") > -1)
+            if (TextSearch.IndexOfText(str, ".*") > -1)
             {
-                Statistics.addWarning(WarningMessages.JavaImportStaticCouldNotBeConverted);
+                ConversionNotes.Add(Warnings.JavaImportStaticCouldNotBeConverted);
                 str = LineHelperMethods.commentOut(str);
                 return;
             }
 
-            string importedName = WordHelper.LastWord(str.TrimEnd(';'), -1);
+            string importedName = WordSearch.LastWord(str.TrimEnd(';'), -1);
             string namespaceName;
             // The containing namespace of a static import is registered as a using directive so
             // that the imported member's type resolves. The fallback is the text before the last
@@ -365,7 +365,7 @@ internal static class ModifiersAndAnnotationsHelperMethods
                 }
             }
 
-            str = StringHelperClass.StringReplaceIgnoreCase(str, "import " + JavaKeyword.STATIC, JavaKeyword.USING + " " + JavaKeyword.STATIC, false, true);
+            str = WordSearch.ReplaceWord(str, "import " + Keywords.Static, Keywords.Using + " " + Keywords.Static, false, true);
             return;
         }
 
@@ -373,8 +373,8 @@ internal static class ModifiersAndAnnotationsHelperMethods
         // already present or reported as already added, removes the line.
         if (str.Contains(".*"))
         {
-            str = StringHelperClass.StringReplaceAll(str, ".*", "", false, true);
-            string packageName = WordHelper.LastWord(str.TrimEnd(';'), -1);
+            str = WordSearch.ReplaceWord(str, ".*", "", false, true);
+            string packageName = WordSearch.LastWord(str.TrimEnd(';'), -1);
             if (UsingDirectives.Contains(packageName))
             {
                 removeLine = true;
@@ -401,27 +401,27 @@ internal static class ModifiersAndAnnotationsHelperMethods
                 return;
             }
 
-            string qualifiedName = WordHelper.LastWord(str.TrimEnd(';', ' '), -1);
+            string qualifiedName = WordSearch.LastWord(str.TrimEnd(';', ' '), -1);
             int lastDotIndex = qualifiedName.LastIndexOf('.');
             // A known class is reduced to an import of its package. Otherwise the line becomes an
             // alias of the form "using Name = pkg.Name".
-            if (TypeRegistry.Instance.IsKnownClass(qualifiedName) && lastDotIndex > -1)
+            if (TypeDatabase.Instance.IsKnownClass(qualifiedName) && lastDotIndex > -1)
             {
                 string packageName = qualifiedName.Substring(0, lastDotIndex);
-                str = StringHelperClass.LeadingWhitespace(str) + "import " + packageName + ";";
+                str = StringUtil.LeadingWhitespace(str) + "import " + packageName + ";";
             }
             else
             {
-                string alias = WordHelper.LastSegment(str.TrimEnd(';', ' '), -1);
+                string alias = WordSearch.LastSegment(str.TrimEnd(';', ' '), -1);
                 // When the alias equals the full name, the import has no package part and there is
                 // nothing to alias, so the line is dropped.
-                if (TypeNameHelper.EqualsIgnoreCase(alias, qualifiedName))
+                if (StringUtil.EqualsIgnoreCase(alias, qualifiedName))
                 {
                     removeLine = true;
                     return;
                 }
 
-                str = StringHelperClass.StringReplaceIgnoreCase(str, "import", "import " + alias + " =", false, true);
+                str = WordSearch.ReplaceWord(str, "import", "import " + alias + " =", false, true);
             }
         }
 
@@ -433,7 +433,7 @@ internal static class ModifiersAndAnnotationsHelperMethods
             return;
         }
 
-        str = StringHelperClass.StringReplaceIgnoreCase(str, "import", JavaKeyword.USING, false, true);
+        str = WordSearch.ReplaceWord(str, "import", Keywords.Using, false, true);
     }
 
     public static void convertAnnotations(ref string str, out string attributes, out bool isOverride, out bool isFunctionalInterface)
@@ -445,12 +445,12 @@ internal static class ModifiersAndAnnotationsHelperMethods
         // Fully qualified java.lang.annotation names are shortened first so the simple-name checks
         // below (Target, Inherited, RUNTIME) match them. Retention is replaced before
         // RetentionPolicy, which leaves the RetentionPolicy prefix already shortened.
-        if (str.IndexOf('.') > -1 && StringFunctions.IndexOf(str, "java.lang.") > -1)
+        if (str.IndexOf('.') > -1 && TextSearch.IndexOfText(str, "java.lang.") > -1)
         {
-            str = StringHelperClass.StringReplaceAll(str, "java.lang.annotation.Retention", "Retention", true, true);
-            str = StringHelperClass.StringReplaceAll(str, "java.lang.annotation.RetentionPolicy", "RetentionPolicy", true, true);
-            str = StringHelperClass.StringReplaceAll(str, "java.lang.annotation.Target", "Target", true, true);
-            str = StringHelperClass.StringReplaceAll(str, "java.lang.annotation.Inherited", "Inherited", true, true);
+            str = WordSearch.ReplaceWord(str, "java.lang.annotation.Retention", "Retention", true, true);
+            str = WordSearch.ReplaceWord(str, "java.lang.annotation.RetentionPolicy", "RetentionPolicy", true, true);
+            str = WordSearch.ReplaceWord(str, "java.lang.annotation.Target", "Target", true, true);
+            str = WordSearch.ReplaceWord(str, "java.lang.annotation.Inherited", "Inherited", true, true);
         }
 
         bool inherited;
@@ -460,9 +460,9 @@ internal static class ModifiersAndAnnotationsHelperMethods
         if (str.Contains("@@Inherited"))
         {
             inherited = true;
-            if (StringHelperClass.RegexSearch(str, 0, "@@Inherited", true, true))
+            if (WordSearch.IndexOfWord(str, "@@Inherited", 0, true) > -1)
             {
-                str = StringHelperClass.LeadingWhitespace(str) + str.Replace("@@Inherited", "").TrimStart();
+                str = StringUtil.LeadingWhitespace(str) + str.Replace("@@Inherited", "").TrimStart();
             }
             else
             {
@@ -477,23 +477,23 @@ internal static class ModifiersAndAnnotationsHelperMethods
         bool unsupportedAnnotationFound = false;
         int annotationIndex;
         int position = 0;
-        while (position < str.Length && (annotationIndex = StringFunctions.IndexOf(str, "@@", position)) > -1)
+        while (position < str.Length && (annotationIndex = TextSearch.IndexOfText(str, "@@", position)) > -1)
         {
-            if (App.StopRequested) return;
+            if (App.CancellationRequested) return;
 
             // An "@@" inside round brackets belongs to the arguments of an earlier annotation or
             // to a parameter list, so scanning stops there.
-            if (SubstringHelperClass.IsInsideBrackets(str, annotationIndex, BracketType.Round))
+            if (Brackets.IsInside(str, annotationIndex, BracketKind.Round))
                 break;
 
-            string annotationName = WordHelper.NextWord(str, annotationIndex + "@@".Length);
-            int nameIndex = StringFunctions.IndexOf(str, annotationName, annotationIndex);
+            string annotationName = WordSearch.NextWord(str, annotationIndex + "@@".Length);
+            int nameIndex = TextSearch.IndexOfText(str, annotationName, annotationIndex);
             string attribute = "";
 
-            if (StringHelperClass.NextNonWhitespaceChar(str, nameIndex + annotationName.Length) == '(')
+            if (WordSearch.IsNextNonSpaceChar(str, nameIndex + annotationName.Length, '(', true))
             {
-                int openingParenthesisIndex = StringHelperClass.IndexOfStart(str, '(', nameIndex);
-                int closingParenthesisIndex = SubstringHelperClass.IndexOfEndingParenthesis(str, openingParenthesisIndex);
+                int openingParenthesisIndex = TextSearch.IndexOfText(str, "(", nameIndex);
+                int closingParenthesisIndex = Brackets.FindClosingParenthesis(str, openingParenthesisIndex);
                 attribute = str.Substring(nameIndex, 1 + closingParenthesisIndex - nameIndex).Trim();
 
                 if (annotationName == "Deprecated" || annotationName == "java.lang.Deprecated")
@@ -507,24 +507,24 @@ internal static class ModifiersAndAnnotationsHelperMethods
                 else if (annotationName == "Target")
                 {
                     string targets = "";
-                    string arguments = SubstringHelperClass.StringBetweenParentheses(str, openingParenthesisIndex);
-                    if (StringFunctions.StartsWithChar(arguments, '{'))
+                    string arguments = Brackets.GetInnerText(str, openingParenthesisIndex);
+                    if (StringUtil.StartsWith(arguments, "{"))
                     {
-                        string elementTypes = SubstringHelperClass.StringBetweenTokens(arguments, 0);
+                        string elementTypes = Brackets.GetInnerText(arguments, 0);
                         if (elementTypes.Length > 0)
                         {
-                            string[] elementTypeList = StringHelperClass.SplitOutsideBrackets(elementTypes, ',', false);
+                            string[] elementTypeList = WordSearch.SplitOutsideBrackets(elementTypes, ',', false);
                             for (int j = 0; j < elementTypeList.Length; j++)
                             {
                                 if (j > 0)
                                     targets += " | ";
-                                targets += ConversionHelperMethods.convertAnnotationTarget(elementTypeList[j].Trim());
+                                targets += TypeHandling.ConvertElementType(elementTypeList[j].Trim());
                             }
                         }
                     }
                     else
                     {
-                        targets = ConversionHelperMethods.convertAnnotationTarget(arguments);
+                        targets = TypeHandling.ConvertElementType(arguments);
                     }
 
                     attribute = "AttributeUsage(" + targets + ", ";
@@ -535,10 +535,10 @@ internal static class ModifiersAndAnnotationsHelperMethods
                     attribute = attribute + "Inherited = " + inherited.ToString().ToLower();
                     attribute += ")";
                 }
-                else if (TypeRegistry.Instance.IsKnownAttribute(annotationName))
+                else if (TypeDatabase.Instance.IsKnownAttribute(annotationName))
                 {
                     // The argument "name = value" pairs of a known attribute become "name: value".
-                    attribute = StringHelperClass.StringReplaceAll(attribute, "=", ":", true, true);
+                    attribute = WordSearch.ReplaceWord(attribute, "=", ":", true, true);
                 }
                 else
                 {
@@ -589,11 +589,11 @@ internal static class ModifiersAndAnnotationsHelperMethods
 
         // Everything up to the end of the last annotation processed is removed, and the original
         // indentation is kept.
-        str = StringHelperClass.LeadingWhitespace(str) + str.Substring(position).TrimStart();
+        str = StringUtil.LeadingWhitespace(str) + str.Substring(position).TrimStart();
 
         if (unsupportedAnnotationFound)
         {
-            Statistics.addWarning(WarningMessages.MostJavaAnnotationsWillNotHaveDirectEquivalents);
+            ConversionNotes.Add(Warnings.MostJavaAnnotationsWillNotHaveDirectEquivalents);
         }
 
         if (attributes.Length == 0)

@@ -11,7 +11,7 @@ internal static class SingleFileConverter {
         string s_Line, s_LineComment = default;
         // The ASP.NET check runs only in web or script source mode and before IsConverting is set,
         // so a refused page returns with Message set and ConvertedCode left empty.
-        if (AppCore.IsWebSourceMode || AppCore.IsScriptSourceMode)
+        if (App.IsWebSourceMode || App.IsScriptSourceMode)
         {
             // A quick case-insensitive scan of the whole text gates the slower line-by-line pass,
             // so most sources skip the split.
@@ -31,7 +31,7 @@ internal static class SingleFileConverter {
                         SourceTextProcessor.SplitComment(ref s_Line, ref s_LineComment);
                         if (TextUtil.IndexOf(s_Line, "page language", 0, false) > -1 || TextUtil.IndexOf(s_Line, "script language", 0, false) > -1)
                         {
-                            r_Result.Message = "ASP.NET script is not converted by " + AppCore.ProductName + ".";
+                            r_Result.Message = "ASP.NET script is not converted by " + App.ProductName + ".";
                             return r_Result;
                         }
                     }
@@ -44,7 +44,7 @@ internal static class SingleFileConverter {
         try
         {
             ConversionSession.Reset();
-            if (AppCore.IsConversionDisabled)
+            if (App.IsConversionDisabled)
             {
                 r_Result.ConvertedCode = Messages.EmptyResultText();
                 return r_Result;
@@ -53,7 +53,7 @@ internal static class SingleFileConverter {
             // by containment.
             if (strIn == Messages.ActivationInputText() || strIn == Messages.ActivationInputAltText())
             {
-                AppCore.ProcessActivationInput();
+                App.ProcessActivationInput();
                 r_Result.Skipped = true;
                 r_Result.ConvertedCode = Messages.EmptyResultText();
                 return r_Result;
@@ -65,7 +65,7 @@ internal static class SingleFileConverter {
             }
             // The caller decides how the unit is run; ConvertedCode is read only after the
             // callback returns.
-            ConversionUnit u_Result = new ConversionUnit(strIn, false, "");
+            FileConverter u_Result = new FileConverter(strIn, false, "");
             conversionCallback(u_Result);
             r_Result.ConvertedCode = u_Result.ConvertedCode;
         }
@@ -111,5 +111,5 @@ internal static class SingleFileConverter {
         public string ConvertedCode = "";
         public string Message = "";
     }
-    public delegate void ConversionCallback(ConversionUnit unit);
+    public delegate void ConversionCallback(FileConverter unit);
 }

@@ -8,7 +8,7 @@ internal static class TypeHandling {
 	/// </summary>
 	public static string ReplacePrimitiveTypes(string text) {
 		foreach (KeyValuePair<string, string> e in PrimitiveTypeMappings) {
-			text = StringSearch.ReplaceWord(text, e.Key, e.Value, true, true);
+			text = WordSearch.ReplaceWord(text, e.Key, e.Value, true, true);
 		}
 
 		return text;
@@ -25,7 +25,7 @@ internal static class TypeHandling {
 		arraySuffix = "";
 		remainder = "";
 
-		typeName = TypeNameParser.GetTypeName(declaration, 0);
+		typeName = TypeParsing.GetTypeName(declaration, 0);
 
 		if (typeName.Length == 0)
 			return false;
@@ -33,17 +33,17 @@ internal static class TypeHandling {
 		remainder = declaration.Substring(typeName.Length);
 
 		bool b = false;
-		if (StringSearch.CharIsAt(remainder, 0, '<', true)) {
-			int start = StringSearch.IndexOfChar(remainder, '<', 0);
+		if (WordSearch.IsNextNonSpaceChar(remainder, 0, '<', true)) {
+			int start = TextSearch.IndexOfText(remainder, "<", 0);
 			if (start > -1) {
-				int end = BracketMatcher.FindClosingAngle(remainder, start);
-				genericPart = "<" + BracketMatcher.GetAngleContents(remainder, start) + ">";
+				int end = Brackets.FindClosingAngleBracket(remainder, start);
+				genericPart = "<" + Brackets.GetInnerText(remainder, start) + ">";
 				b = true;
 				// A member access right after the closing angle, as in Map<K,V>.Entry, stays with
 				// the generic part; it is removed before the brackets so that start and end still
 				// point at them.
 				if (remainder.Length > end + 1 && remainder[end + 1] == '.') {
-					string member = IdentifierParser.GetIdentifierAt(remainder, end + 1, IdentifierScan.UnaryOps);
+					string member = Identifiers.GetIdentifierAt(remainder, end + 2);
 					genericPart = genericPart + "." + member;
 					remainder = remainder.Remove(end + 1, member.Length + 1);
 				}
@@ -51,23 +51,23 @@ internal static class TypeHandling {
 			}
 		}
 
-		if (StringSearch.CharIsAt(remainder, 0, '[', true)) {
+		if (WordSearch.IsNextNonSpaceChar(remainder, 0, '[', true)) {
 			int start = remainder.IndexOf('[');
-			int end = BracketMatcher.FindClosingSquare(remainder, start);
+			int end = Brackets.FindClosingSquareBracket(remainder, start);
 			if (end > -1) {
 				arraySuffix = remainder.Substring(start, 1 + end - start);
 				remainder = remainder.Substring(end + 1);
 			}
 		}
-		else if (!StringStart.StartsWithChar(remainder, ' '))
+		else if (!StringUtil.StartsWith(remainder, " "))
 			return false;
 
 		convertedType = ConvertTypeName(typeName);
 
 		// Wrapping in System.Nullable is skipped for generic types, because it would overwrite
 		// genericPart.
-		if (Options.NullableOptions.UseNullableForWrappers && ! b) {
-			if (JavaTypeInfo.Instance.IsWrapperType(typeName) || (!Options.NullableOptions.RestrictNullableWrappers && JavaTypeInfo.Instance.IsOptionalWrapperType(typeName))) {
+		if (Options.Instance.UseNullableReturnTypes && ! b) {
+			if (TypeDatabase.Instance.IsPrimitiveType(typeName) || (!Options.Instance.NullableForPrimitivesOnly && TypeDatabase.Instance.IsValueType(typeName))) {
 				genericPart = "<" + typeName + ">";
 				typeName = "System.Nullable";
 				convertedType = "System.Nullable";
@@ -107,21 +107,20 @@ internal static class TypeHandling {
 	}
 
 	public static string ConvertElementType(string elementType) {
-		if (StringStart.StartsWithText(elementType, "ElementType.ANNOTATION_TYPE") || StringStart.StartsWithText(elementType, "ElementType.TYPE"))
+		if (StringUtil.StartsWith(elementType, "ElementType.ANNOTATION_TYPE") || StringUtil.StartsWith(elementType, "ElementType.TYPE"))
 			return "AttributeTargets.Class";
-		if (StringStart.StartsWithText(elementType, "ElementType.PACKAGE"))
+		if (StringUtil.StartsWith(elementType, "ElementType.PACKAGE"))
 			return "AttributeTargets.Assembly";
-		if (StringStart.StartsWithText(elementType, "ElementType.METHOD"))
+		if (StringUtil.StartsWith(elementType, "ElementType.METHOD"))
 			return "AttributeTargets.Method";
-		if (StringStart.StartsWithText(elementType, "ElementType.CONSTRUCTOR"))
+		if (StringUtil.StartsWith(elementType, "ElementType.CONSTRUCTOR"))
 			return "AttributeTargets.Constructor";
-		if (StringStart.StartsWithText(elementType, "ElementType.FIELD"))
+		if (StringUtil.StartsWith(elementType, "ElementType.FIELD"))
 			return "AttributeTargets.Field";
-		if (StringStart.StartsWithText(elementType, "ElementType.PARAMETER"))
+		if (StringUtil.StartsWith(elementType, "ElementType.PARAMETER"))
 			return "AttributeTargets.Parameter";
 
-		ConversionLog.Add(LogCategory.Task, "There is no attribute target in .NET corresponding to " + elementType + ":");
-		ConversionLog.EndEntry();
+		ConversionNotes.Add(new Warning("There is no attribute target in .NET corresponding to " + elementType + ":", WarningLevel.Task, false));
 		// The placeholder keeps the output going, and the log entry points to the spot that needs
 		// handling.
 		return "<missing>" ;
