@@ -43,9 +43,9 @@ internal static class App
 /// </summary>
 internal static class AppInitializer
 {
-    public const string SettingsFileName = "JavaToCSharpConsole.settings";
+    private const string SettingsFileName = "JavaToCSharpConsole.settings";
 
-    public const string OptionsFileName = "JavaToCSharpConsole.opt";
+    private const string OptionsFileName = "JavaToCSharpConsole.opt";
 
     public static void LoadSettings()
     {

@@ -122,7 +122,7 @@ internal static class ConversionStatistics
 
 internal static class ReportWriter
 {
-    public const string FileName = "ConversionReport.txt";
+    private const string FileName = "ConversionReport.txt";
 
     public static void WriteReport(string folderIn, string folderOut, int ok, int dup, int error)
     {

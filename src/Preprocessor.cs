@@ -9,7 +9,8 @@ internal static class Preprocessor
     /// <summary>
     /// Lays code out for the line-based steps: CRLF line endings; a header or statement that goes
     /// on over a line break joined into one line; each statement on a line of its own; each brace
-    /// on a line of its own, but for a comment or the ")", ";" or "," that follows a closing brace;
+    /// that opens or closes a header or block on a line of its own, but for a comment or the ")",
+    /// ";" or "," that follows a closing brace;
     /// and "@@" for the "@" of each annotation. Literals and comments are left as they are.
     /// topLevelTypeCount is the number of types declared outside any braces.
     /// </summary>
@@ -89,6 +90,12 @@ internal static class Preprocessor
                 {
                     parentheses.Pop();
                 }
+                else if (c == '{' && parentheses.Count > 0 && parentheses.Peek() == depth && lastCode != ')' && lastCode != '>')
+                {
+                    // An array initializer inside parentheses, as in an annotation's arguments, stays
+                    // on the line; a lambda or anonymous class body does not.
+                    end = i + 2 + Brackets.GetInnerText(text, i).Length;
+                }
                 else if (c == '{' || c == '}')
                 {
                     if (!CurrentLineIsBlank(output))
@@ -134,7 +141,7 @@ internal static class Preprocessor
 
 internal static class LooseCodeWrapper
 {
-    public const string ClassName = "ConvertedCode";
+    private const string ClassName = "ConvertedCode";
 
     /// <summary>
     /// Wraps code that declares no type in a class, so that the passes find its members.

@@ -7,10 +7,11 @@ public class ConversionRulesTests
     [Fact]
     public void ThePreprocessorLaysOutTheCodeAndLeavesLiteralsAndComments()
     {
-        string code = Preprocessor.Convert("@Override void f(int a,\n    int b) { g(\"{ @x; }\", '{'); h(); } // { @y\nint[] a = { 1 }; for (;;) { }",
-            out int typeCount, true, false, "", false);
+        string code = Preprocessor.Convert("@Override void f(int a,\n    int b) { g(\"{ @x; }\", '{'); h(() -> { i(); }); } // { @y\n" +
+            "@SuppressWarnings({\"a\", \"b\"}) int[] a = { 1 }; for (;;) { }", out int typeCount, true, false, "", false);
 
-        Assert.Equal("@@Override void f(int a, int b)\r\n{\r\ng(\"{ @x; }\", '{');\r\nh();\r\n} // { @y\r\nint[] a =\r\n{\r\n1\r\n};\r\nfor (;;)\r\n{\r\n}", code);
+        Assert.Equal("@@Override void f(int a, int b)\r\n{\r\ng(\"{ @x; }\", '{');\r\nh(() ->\r\n{\r\ni();\r\n});\r\n} // { @y\r\n" +
+            "@@SuppressWarnings({\"a\", \"b\"}) int[] a =\r\n{\r\n1\r\n};\r\nfor (;;)\r\n{\r\n}", code);
         Preprocessor.Convert("package p; class A { class B { } } interface C { } // class D", out typeCount, true, false, "", false);
         Assert.Equal(2, typeCount);
     }
