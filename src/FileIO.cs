@@ -74,9 +74,10 @@ internal static class FileIO
         foreach (string file in Directory.GetFiles(folderIn))
         {
             string outputFile = Path.Combine(folderOut, Path.GetFileName(file));
-            if (File.Exists(outputFile) && Array.IndexOf(File.ReadAllBytes(outputFile), (byte)0) > -1)
+            byte[] bytes = File.Exists(outputFile) ? File.ReadAllBytes(outputFile) : new byte[0];
+            if (Array.IndexOf(bytes, (byte)0) > -1)
             {
-                recordedBinaryFiles[outputFile] = File.ReadAllBytes(outputFile);
+                recordedBinaryFiles[outputFile] = bytes;
                 binaryFiles.Add(outputFile);
             }
         }
