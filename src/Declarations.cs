@@ -34,6 +34,11 @@ internal static class Declarations
     /// </summary>
     public static void RunPass(string code, ConversionPass pass, bool containsTypeDeclaration, string fileName, string outerTypeName)
     {
+        // The other passes record nothing that a later step reads.
+        if (pass != ConversionPass.TypesAndStaticMembers && pass != ConversionPass.BaseClasses && pass != ConversionPass.Members)
+        {
+            return;
+        }
         TypeScope scope = new TypeScope();
         SourceTextProcessor.Reset();
         foreach (string line in TextUtil.SplitLines(code))
