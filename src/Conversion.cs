@@ -505,7 +505,7 @@ using System.Linq;
                             ParameterMatch match = TypeDatabase.Instance.FindParameterMatch(parameterName, type, (reinitialized ? typePass : 0), false, typeArguments, arrayDimension, typeWithoutArrayOrTypeArguments);
                             if (match != null && match.ReplacementName.Length > 0)
                             {
-                                parameter = WordSearch.ReplaceWord(parameter, parameterName, match.ReplacementName, false, true);
+                                parameter = TextSearch.ReplaceRange(parameter, WordSearch.LastIndexOfWord(parameter, parameterName, parameter.Length, false), parameterName.Length, match.ReplacementName);
                             }
                         }
                     }

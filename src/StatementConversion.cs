@@ -113,7 +113,7 @@ internal static class StatementConversion
     {
         ConversionState state = ConversionState.Instance;
         TypeRecord type = TypeDatabase.Instance.FindType(typeName);
-        bool isInterface = type?.Kind == "interface";
+        bool isInterface = type?.Kind == "interface" || type?.Kind == "@interface";
         state.CurrentTypeName = typeName;
         state.IsFinalType = type != null && type.IsFinal;
         state.BaseTypeMembers = TypeDatabase.Instance.GetBaseTypeMembers(typeName);

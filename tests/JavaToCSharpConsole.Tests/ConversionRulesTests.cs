@@ -25,6 +25,9 @@ public class ConversionRulesTests
                 private void hidden() { }
                 static void make() { }
             }
+            @interface Label {
+                String text();
+            }
             class Child extends Base<String> {
                 void put(String item) { }
                 void put(String item, int count) { }
@@ -39,6 +42,7 @@ public class ConversionRulesTests
         Assert.Contains("internal virtual void put(string item, int count)", cs);
         Assert.Contains("internal virtual void hidden()", cs);
         Assert.Contains("internal static void make()", cs);
+        Assert.Contains("\r\n    string text();", cs);
     }
 
     [Fact]
@@ -51,10 +55,10 @@ public class ConversionRulesTests
     [Fact]
     public void ParametersAreConvertedWithTheirNotes()
     {
-        string cs = TestSupport.Convert("class A { void f(final int a, final String object) { } }");
+        string cs = TestSupport.Convert("class A { void f(final int a, final String object) { } void g(Boolean bool, String... string) { } }");
 
         Assert.Equal("internal class A\r\n{\r\n    //WARNING: 'final' parameters are ignored unless the option to convert to C# 7.2 'in' parameters is selected:\r\n" +
-            "    internal virtual void f(int a, string @object)\r\n    {\r\n    }\r\n}", cs);
+            "    internal virtual void f(int a, string @object)\r\n    {\r\n    }\r\n    internal virtual void g(bool @bool, params string[] @string)\r\n    {\r\n    }\r\n}", cs);
     }
 
     [Fact]
