@@ -115,6 +115,14 @@ internal static class Declarations
         return "";
     }
 
+    /// <summary>
+    /// An annotation type counts as an interface: its members are implicitly public and abstract.
+    /// </summary>
+    public static bool IsInterfaceKind(string kind)
+    {
+        return kind == "interface" || kind == "@interface";
+    }
+
     public static string GetDeclaredTypeName(string code, string kind)
     {
         return Identifiers.GetIdentifierAt(WordSearch.NextWord(code, WordSearch.IndexOfWord(code, kind, 0, true) + kind.Length), 0);

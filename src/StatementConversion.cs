@@ -87,7 +87,7 @@ internal static class StatementConversion
         List<string> constraints = new List<string>();
         List<string> baseTypes = new List<string>();
         ModifiersAndAnnotationsHelperMethods.convertAngleBrackets(ref header, constraints);
-        if (kind == "interface" || kind == "@interface")
+        if (Declarations.IsInterfaceKind(kind))
         {
             TypeDeclarationConversion.ConvertInterfaceDeclaration(ref header, out string baseInterfaces);
             baseTypes.Add(baseInterfaces);
@@ -113,7 +113,7 @@ internal static class StatementConversion
     {
         ConversionState state = ConversionState.Instance;
         TypeRecord type = TypeDatabase.Instance.FindType(typeName);
-        bool isInterface = type?.Kind == "interface" || type?.Kind == "@interface";
+        bool isInterface = type != null && Declarations.IsInterfaceKind(type.Kind);
         state.CurrentTypeName = typeName;
         state.IsFinalType = type != null && type.IsFinal;
         state.BaseTypeMembers = TypeDatabase.Instance.GetBaseTypeMembers(typeName);

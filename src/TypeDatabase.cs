@@ -98,7 +98,7 @@ internal sealed class TypeDatabase
         string[] methodTypeParameters = Declarations.GetMethodTypeParameters(declaration);
         TypeRecord type = FindType(typeName);
         genericTypeParameterCount = methodTypeParameters.Length;
-        isInterface = type?.Kind == "interface" || type?.Kind == "@interface";
+        isInterface = type != null && Declarations.IsInterfaceKind(type.Kind);
         parameterTypes = new List<SignatureType>();
         string parameterList = Declarations.GetParameterList(declaration);
         foreach (string parameter in parameterList.Length == 0 ? new string[0] : WordSearch.SplitOutsideBrackets(parameterList, ',', true))
