@@ -311,7 +311,7 @@ using System.Linq;
                 {
                     if (TypeDatabase.Instance.IsPrimitiveType(methodTypeID) || (!Options.Instance.NullableForPrimitivesOnly && TypeDatabase.Instance.IsValueType(methodTypeID)))
                     {
-                        methodTypeArguments = "<" + methodTypeID + ">";
+                        methodTypeArguments = "<" + convertedMethodType + ">";
                         convertedMethodType = "System.Nullable";
                         perFileMethodOrConstructor = WordSearch.ReplaceWord(perFileMethodOrConstructor, methodInfoBeforeParameterList, convertedMethodType + methodTypeArguments + methodTypeArrayDimension, false, true);
                     }

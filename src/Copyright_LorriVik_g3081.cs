@@ -224,6 +224,14 @@ internal static class Copyright_LorriVik_g3081
 								if (n > 0 && li[n - 1].Trim().Length == 0)
 									li[n - 1] = "ignore";
 
+								// Only the first member from the same interface qualifies the
+								// line, before it is stored; the loop stops there.
+								foreach (Copyright_LorriVik_g3081.StaticInterfaceMember l in staticMembers)
+								{
+									if (l.QualifyIfSameInterface(ref line, interfaceName))
+										break;
+								}
+
 								if (_g2253.Copyright_LorriVik_g2261(line, "->")) // lambda
 								{
 									// For a lambda whose body is a braced block on following
@@ -247,14 +255,6 @@ internal static class Copyright_LorriVik_g3081
 								}
 								else
 									staticFieldDeclarations.Add(line);
-
-								// Only the first member from the same interface qualifies the
-								// line; the loop stops there.
-								foreach (Copyright_LorriVik_g3081.StaticInterfaceMember l in staticMembers)
-								{
-									if (l.QualifyIfSameInterface(ref line, interfaceName))
-										break;
-								}
 
 								// Initializer statements gathered earlier are rewritten to use the
 								// field's new qualified name.

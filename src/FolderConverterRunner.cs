@@ -53,9 +53,11 @@ internal static class FolderConverterRunner
         worker.SetProgressHandlers(new Progress<string>(setPassHandler), null, null, null);
         worker.Run();
         int convertedFileCount = worker.ConvertedFileCount;
-        // After a cancel, no report is written and no other files are copied.
+        // After a cancel, the recorded binary files are restored, but no report is written and no
+        // other files are copied.
         if (App.CancellationRequested)
         {
+            FileIO.RestoreBinaryFiles(s_folderOut, a_binaryFiles);
             Console.WriteLine("The folder conversion was cancelled.");
             return false;
         }

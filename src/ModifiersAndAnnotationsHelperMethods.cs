@@ -51,7 +51,7 @@ internal static class ModifiersAndAnnotationsHelperMethods
         // When the left word parses as a type whose name matches the modifier only up to case, it
         // is rewritten in place with the modifier's casing. Both indices shift by the change in
         // length.
-        if (!StringUtil.EqualsIgnoreCase(accessModifierLeft, modifier) && TypeParsing.TryParseType(accessModifierLeft, out typeRight, out delimeter, out spareDelimeterString, false, false) && StringUtil.EqualsIgnoreCase(typeRight, modifier))
+        if (accessModifierLeft != modifier && TypeParsing.TryParseType(accessModifierLeft, out typeRight, out delimeter, out spareDelimeterString, false, false) && StringUtil.EqualsIgnoreCase(typeRight, modifier))
         {
             str = TextSearch.ReplaceRange(str, accessModifierIndex, accessModifierLeft.Length, modifier);
             int difference = modifier.Length - accessModifierLeft.Length;
@@ -159,7 +159,7 @@ internal static class ModifiersAndAnnotationsHelperMethods
 
             // A "<<" is skipped as a pair. The loop restarts one past the second '<', so a shift
             // operator is never read as a generic argument list.
-            if (str[startingAngleBracketIndex + 1] == '<')
+            if (startingAngleBracketIndex + 1 < str.Length && str[startingAngleBracketIndex + 1] == '<')
             {
                 startingAngleBracketIndex++;
                 continue;

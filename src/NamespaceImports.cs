@@ -201,7 +201,8 @@ sealed class NamespaceImports
     }
     
     /// <summary>
-    /// The order follows _namespaces, and System.Linq always comes last. When neither
+    /// The order follows _namespaces, and System.Linq comes last unless its entry was used; it is
+    /// listed once. When neither
     /// output-language flag is set, no per-entry directives are added, but a Linq requirement still
     /// yields an Imports line.
     /// </summary>
@@ -225,7 +226,7 @@ sealed class NamespaceImports
 			    }
 		    }
 
-		    if (_linqRequired)
+		    if (_linqRequired && !directives.Contains(App.Copyright_LorriVik_g21 ? "using System.Linq;" : "Imports System.Linq"))
 		    {
 			    if (App.Copyright_LorriVik_g21)
 			    {
@@ -243,7 +244,7 @@ sealed class NamespaceImports
 
 	/// <summary>
 	/// Only directives not already present in code are returned, joined by CRLF. The Linq directive
-	/// is always appended without that check.
+	/// is appended when neither the code nor the directives before it hold it.
 	/// </summary>
 	public string GetMissingDirectives(System.Text.StringBuilder code)
 	{
@@ -283,7 +284,7 @@ sealed class NamespaceImports
 			}
 		}
 
-		if (_linqRequired)
+		if (_linqRequired && _g2277.Copyright_LorriVik_g2326(code.ToString() + "\r\n" + result + "\r\n", (App.Copyright_LorriVik_g21 ? "using System.Linq;" : "Imports System.Linq\r\n"), 0, true) == -1)
 		{
 			if (result.Length > 0)
 			{

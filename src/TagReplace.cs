@@ -58,9 +58,9 @@ internal sealed class TagReplace
 
 	public void ConvertElseToElseIf()
 	{
-		if (CurrentReplaceState == ReplaceState.ElseIfBlock)
+		if (CurrentReplaceState == ReplaceState.ElseBlock)
 		{
-			CurrentReplaceState = ReplaceState.ElseBlock;
+			CurrentReplaceState = ReplaceState.ElseIfBlock;
 		}
 	}
 
@@ -86,7 +86,7 @@ internal sealed class TagReplace
 			sb.Append("\r\n" + SCOPER.TrimEnd(new char[] { ';' }));
 		}
 
-		if (_getOuterEnumType.Length > 0)
+		if (AddInnerEnumCloseScope(CurrentReplaceState) && _getOuterEnumType.Length > 0)
 		{
 			AddCloseScoper(sb, _getOuterEnumType + ParseHelperClass.CLOSE_BRACE + ":", false, lines, row);
 		}

@@ -107,7 +107,7 @@ internal static class TypeHandling {
 	}
 
 	public static string ConvertElementType(string elementType) {
-		if (StringUtil.StartsWith(elementType, "ElementType.ANNOTATION_TYPE") || StringUtil.StartsWith(elementType, "ElementType.TYPE"))
+		if (StringUtil.StartsWith(elementType, "ElementType.ANNOTATION_TYPE") || (StringUtil.StartsWith(elementType, "ElementType.TYPE") && !StringUtil.StartsWith(elementType, "ElementType.TYPE_")))
 			return "AttributeTargets.Class";
 		if (StringUtil.StartsWith(elementType, "ElementType.PACKAGE"))
 			return "AttributeTargets.Assembly";

@@ -45,9 +45,10 @@ namespace JavaToCSharpConsole
             ProgramTrace.Write("- Main method");
 
             // Every path ends here, so the console window stays open until a key is pressed.
-            // ReadKey throws when input is redirected.
+            // With input redirected there is no key to read, so the program ends at once.
             Console.WriteLine("Press any key to exit ...");
-            Console.ReadKey(true);
+            if (!Console.IsInputRedirected)
+                Console.ReadKey(true);
         }
     }
 }

@@ -50,6 +50,7 @@ public class ConversionRulesTests
     {
         Assert.StartsWith("internal class Box<T> : Base<T>, Comparable<Box<T>> where T : Number\r\n",
             TestSupport.Convert("class Box<T extends Number> extends Base<T> implements Comparable<Box<T>> { }"));
+        Assert.StartsWith("internal class A : B<", TestSupport.Convert("class A extends B< // of\n T> { }"));
     }
 
     [Fact]

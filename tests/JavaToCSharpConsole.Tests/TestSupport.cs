@@ -47,8 +47,8 @@ internal static class TestSupport
     }
 
     /// <summary>
-    /// Starts the program as a user does; its standard input is redirected, so the closing
-    /// ReadKey throws once the program has printed everything. Returns the standard output.
+    /// Starts the program as a user does from a script: its standard input is redirected, so it
+    /// ends without waiting for a key, and with success. Returns the standard output.
     /// </summary>
     public static string StartProgram(params string[] args)
     {
@@ -63,6 +63,7 @@ internal static class TestSupport
             string output = program.StandardOutput.ReadToEnd();
             program.StandardError.ReadToEnd();
             program.WaitForExit();
+            Assert.Equal(0, program.ExitCode);
             return output;
         }
     }

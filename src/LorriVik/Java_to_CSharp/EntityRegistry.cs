@@ -938,7 +938,12 @@ namespace LorriVik.Java_to_CSharp
                             {
                                 string memberName = IdentifierUtility.GetIdentifierAt(line, position + (propertyName + ".").Length);
                                 if (memberName.Length > 0 && type.HasMember(memberName))
+                                {
                                     line = TextUtility.ReplaceAt(line, position, propertyName.Length, type.ScopeName);
+                                    // The search goes on after the inserted scope name, which ends
+                                    // with the property name itself.
+                                    position += type.ScopeName.Length - 1;
+                                }
                             }
                         }
                     }
