@@ -68,7 +68,7 @@ internal static class TypeHandling {
 		// genericPart.
 		if (Options.Instance.UseNullableReturnTypes && ! b) {
 			if (TypeDatabase.Instance.IsPrimitiveType(typeName) || (!Options.Instance.NullableForPrimitivesOnly && TypeDatabase.Instance.IsValueType(typeName))) {
-				genericPart = "<" + typeName + ">";
+				genericPart = "<" + convertedType + ">";
 				typeName = "System.Nullable";
 				convertedType = "System.Nullable";
 			}
