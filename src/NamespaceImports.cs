@@ -226,21 +226,16 @@ sealed class NamespaceImports
 			    }
 		    }
 
-		    if (_linqRequired && !directives.Contains(App.Copyright_LorriVik_g21 ? "using System.Linq;" : "Imports System.Linq"))
+		    if (_linqRequired && !directives.Contains(LinqDirective))
 		    {
-			    if (App.Copyright_LorriVik_g21)
-			    {
-				    directives.Add("using System.Linq;");
-			    }
-			    else
-			    {
-				    directives.Add("Imports System.Linq");
-			    }
+			    directives.Add(LinqDirective);
 		    }
 
 		    return directives;
 	    }
     }
+
+	private static string LinqDirective => App.Copyright_LorriVik_g21 ? "using System.Linq;" : "Imports System.Linq";
 
 	/// <summary>
 	/// Only directives not already present in code are returned, joined by CRLF. The Linq directive
@@ -284,21 +279,15 @@ sealed class NamespaceImports
 			}
 		}
 
-		if (_linqRequired && _g2277.Copyright_LorriVik_g2326(code.ToString() + "\r\n" + result + "\r\n", (App.Copyright_LorriVik_g21 ? "using System.Linq;" : "Imports System.Linq\r\n"), 0, true) == -1)
+		// As with the entries, an Imports directive is matched with its line end.
+		if (_linqRequired && _g2277.Copyright_LorriVik_g2326(code.ToString() + "\r\n" + result + "\r\n", LinqDirective + (App.Copyright_LorriVik_g21 ? "" : "\r\n"), 0, true) == -1)
 		{
 			if (result.Length > 0)
 			{
 				result += "\r\n";
 			}
 
-			if (App.Copyright_LorriVik_g21)
-			{
-				result += "using System.Linq;";
-			}
-			else
-			{
-				result += "Imports System.Linq";
-			}
+			result += LinqDirective;
 		}
 
 		return result;
