@@ -313,7 +313,7 @@ using System.Linq;
                     {
                         methodTypeArguments = "<" + convertedMethodType + ">";
                         convertedMethodType = "System.Nullable";
-                        perFileMethodOrConstructor = WordSearch.ReplaceWord(perFileMethodOrConstructor, methodInfoBeforeParameterList, convertedMethodType + methodTypeArguments + methodTypeArrayDimension, false, true);
+                        perFileMethodOrConstructor = TextSearch.ReplaceRange(perFileMethodOrConstructor, WordSearch.IndexOfWord(perFileMethodOrConstructor, methodInfoBeforeParameterList, 0, false), methodInfoBeforeParameterList.Length, convertedMethodType + methodTypeArguments + methodTypeArrayDimension);
                     }
                 }
 

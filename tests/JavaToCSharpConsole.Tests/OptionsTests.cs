@@ -8,15 +8,17 @@ public class OptionsTests
     {
         string folderIn = TestSupport.NewFolder(), folderOut = TestSupport.NewFolder();
         TestSupport.WriteFile(folderIn, "Shapes.java", FileJobTests.Shapes);
+        TestSupport.WriteFile(folderIn, "Flag.java", "class Flag {\n    int same(int b) {\n        return b;\n    }\n}\n");
         TestSupport.WriteFile(folderIn, "readme.txt", "notes");
-        string optionsFile = TestSupport.WriteFile(TestSupport.NewFolder(), "run.opt", "copy_other_files=false\nconvert_members_to_public=true\nuse_in_parameters=true\n");
+        string optionsFile = TestSupport.WriteFile(TestSupport.NewFolder(), "run.opt", "copy_other_files=false\nconvert_members_to_public=true\nuse_in_parameters=true\nuse_nullable_return_types=true\n");
 
         TestSupport.RunCommand(new[] { folderIn, folderOut, optionsFile }, true);
 
         string cs = File.ReadAllText(Path.Combine(folderOut, "Shapes.cs"));
-        Assert.Contains("        public Circle(double radius)\r\n", cs);
+        Assert.Contains("        public Circle(System.Nullable<double> radius)\r\n", cs);
         Assert.Contains("        public string name;\r\n", cs);
-        Assert.Contains("        public static T largest<T, T1>(List<T1> items, in bool strict)", cs);
+        Assert.Contains("        public static T largest<T, T1>(List<T1> items, in System.Nullable<bool> strict)", cs);
+        Assert.Contains("public virtual System.Nullable<int> same(System.Nullable<int> b)", File.ReadAllText(Path.Combine(folderOut, "Flag.cs")));
         Assert.DoesNotContain("'final' parameters", cs);
         Assert.False(File.Exists(Path.Combine(folderOut, "readme.txt")));
     }
