@@ -20,7 +20,7 @@ internal static class Declarations
     private static readonly HashSet<string> Modifiers = new HashSet<string> { "public", "protected", "private", "internal", "static", "final",
         "abstract", "synchronized", "native", "strictfp", "transient", "volatile", "default", "sealed" };
 
-    private static readonly string[] TypeKeywords = { "class", "interface", "enum", "record", "@interface" };
+    public static readonly string[] TypeKeywords = { "class", "interface", "enum", "record", "@interface" };
 
     public static bool ContainsTypeDeclaration(string code)
     {

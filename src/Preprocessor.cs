@@ -4,8 +4,6 @@ using System.Text;
 
 internal static class Preprocessor
 {
-    private static readonly string[] TypeKeywords = { "class", "interface", "enum", "record" };
-
     /// <summary>
     /// Lays code out for the line-based steps: CRLF line endings; a header or statement that goes
     /// on over a line break joined into one line; each statement on a line of its own; each brace
@@ -73,7 +71,7 @@ internal static class Preprocessor
                 {
                     string word = Identifiers.GetIdentifierAt(text, i);
                     end = i + word.Length;
-                    if (depth == 0 && Array.IndexOf(TypeKeywords, word) > -1 && (i == 0 || text[i - 1] != '.'))
+                    if (depth == 0 && Array.IndexOf(Declarations.TypeKeywords, word) > -1 && (i == 0 || text[i - 1] != '.'))
                     {
                         topLevelTypeCount++;
                     }
