@@ -14,7 +14,7 @@ internal sealed class TagReplace
 	/// Empty means no outer enum. Every marker branch tests Length &gt; 0, so it must never be
 	/// null.
 	/// </summary>
-	private readonly string _getOuterEnumType = "";
+	private readonly string _outerEnumType = "";
 	private bool didModifyInnerEnum = false;
 	public bool DidModifyInnerEnum { get { return didModifyInnerEnum; } }
 
@@ -24,9 +24,7 @@ internal sealed class TagReplace
 		UnitTagState = TagState.HeaderState;
 		if (outerFile != null)
 		{
-			string ___GetOuterEnumType;
-			SourceFile.GetOuterFile(CurrentReplaceState, outerFile, out ___GetOuterEnumType);
-			_getOuterEnumType = ___GetOuterEnumType;
+			SourceFile.GetOuterFile(CurrentReplaceState, outerFile, out _outerEnumType);
 		}
 	}
 
@@ -72,9 +70,9 @@ internal sealed class TagReplace
 	{
 		// The open marker is only emitted inside enum constant blocks, and only when an outer enum
 		// type was found.
-		if (AddInnerEnumCloseScope(CurrentReplaceState) && _getOuterEnumType.Length > 0)
+		if (AddInnerEnumCloseScope(CurrentReplaceState) && _outerEnumType.Length > 0)
 		{
-			AddCloseScoper(sb, ConversionMarkers.INNER_ENUM_MARKER + _getOuterEnumType + ParseHelperClass.OPEN_BRACE + ":", true, lines, row);
+			AddCloseScoper(sb, ConversionMarkers.INNER_ENUM_MARKER + _outerEnumType + ParseHelperClass.OPEN_BRACE + ":", true, lines, row);
 		}
 		if (scoper)
 		{
@@ -86,9 +84,9 @@ internal sealed class TagReplace
 			sb.Append("\r\n" + SCOPER.TrimEnd(new char[] { ';' }));
 		}
 
-		if (AddInnerEnumCloseScope(CurrentReplaceState) && _getOuterEnumType.Length > 0)
+		if (AddInnerEnumCloseScope(CurrentReplaceState) && _outerEnumType.Length > 0)
 		{
-			AddCloseScoper(sb, _getOuterEnumType + ParseHelperClass.CLOSE_BRACE + ":", false, lines, row);
+			AddCloseScoper(sb, _outerEnumType + ParseHelperClass.CLOSE_BRACE + ":", false, lines, row);
 		}
 
 		if (prevIfEnumDesc.Length > 0)
