@@ -41,19 +41,19 @@ static class CommonMethods
     /// </summary>
     public static void ApplyTargetTypedNew(ref string line)
     {
-        if (Options._g370._g372)
+        if (Options.MultilineStringConversionSettings.UseTargetTypedNew)
         {
-            int newPosition = _g2277._g2328(line, "new", 0, true);
+            int newPosition = CodeText.IndexOfWord(line, "new", 0, true);
             // A match at position 0 is excluded, which also keeps newPosition - 1 from going
             // negative.
-            if (newPosition > 0 && _g2277._g2344(line, newPosition - 1) == '=')
+            if (newPosition > 0 && CodeText.PreviousNonSpaceChar(line, newPosition - 1) == '=')
             {
                 int parenPosition = line.IndexOf('(', newPosition);
                 if (parenPosition > -1)
                 {
-                    int typeStart = newPosition + ("new").Length;
+                    int typeStart = newPosition + "new".Length;
                     string typeName = line.Substring(typeStart, parenPosition - typeStart).Trim();
-                    if (_g2253._g2263(line, typeName) < newPosition)
+                    if (StringUtil.IndexOf(line, typeName) < newPosition)
                     {
                        line = line.Remove(typeStart, parenPosition - typeStart);
                     }
@@ -64,8 +64,8 @@ static class CommonMethods
 
     public static bool StartsWithAccessModifier(string line)
     {
-        string trimmed = line.TrimStart(System.Array.Empty<char>());
-        return _g2253._g2258(trimmed, "private ") || _g2253._g2258(trimmed, "public ") || _g2253._g2258(trimmed, "protected ") || _g2253._g2258(trimmed, "internal ");
+        string trimmed = line.TrimStart();
+        return StringUtil.StartsWith(trimmed, "private ") || StringUtil.StartsWith(trimmed, "public ") || StringUtil.StartsWith(trimmed, "protected ") || StringUtil.StartsWith(trimmed, "internal ");
     }
     
     public static bool IsAccessModifier(string word)
@@ -75,7 +75,7 @@ static class CommonMethods
         return word == "public" || word == "private" || word == "internal" || word == "protected" || (App._g3 && word == "private protected") || word == "protected internal" || word == "internal protected";
     }
 
-	public static string DefaultValue(Copyright_LorriVik_g196 type) 
+	public static string DefaultValue(BuiltInType type) 
 	{
 		// This check runs before the switch, so any type it accepts gets "0" even when the switch
 		// has its own case for it.
@@ -86,9 +86,9 @@ static class CommonMethods
 
 		switch (type) 
 		{
-			case Copyright_LorriVik_g196.String:
+			case BuiltInType.String:
 				return "null";
-			case Copyright_LorriVik_g196.Double:
+			case BuiltInType.Double:
 				if (App._g3)
 				{
 					// The suffix depends on the target: "0R" under App._g3 and "0D" otherwise.
@@ -98,13 +98,13 @@ static class CommonMethods
 				{
 					return "0D";
 				}
-			case Copyright_LorriVik_g196.Float:
+			case BuiltInType.Float:
 				return "0F";
-			case Copyright_LorriVik_g196.Boolean:
+			case BuiltInType.Boolean:
 				return "false";
-			case Copyright_LorriVik_g196.Object:
+			case BuiltInType.Object:
 				return "null";
-			case Copyright_LorriVik_g196.Char:
+			case BuiltInType.Char:
 				if (App._g14)
 				{
 					return "Microsoft.VisualBasic.ControlChars.NullChar";
@@ -113,9 +113,9 @@ static class CommonMethods
 				{
 					return "'\\0'";
 				}
-			case Copyright_LorriVik_g196.Decimal:
+			case BuiltInType.Decimal:
 				return "0";
-			case Copyright_LorriVik_g196.Date:
+			case BuiltInType.Date:
 				if (App._g3)
 				{
 					return "default(System.DateTime)";
@@ -124,9 +124,9 @@ static class CommonMethods
 				{
 					return "default(DateTime)";
 				}
-			case Copyright_LorriVik_g196.IntPtr:
+			case BuiltInType.IntPtr:
 				return "System.IntPtr.Zero";
-			case Copyright_LorriVik_g196.UIntPtr:
+			case BuiltInType.UIntPtr:
 				return "System.UIntPtr.Zero";
 			default:
 				// Unlisted kinds are treated like reference types.
@@ -140,14 +140,14 @@ static class CommonMethods
 		// looked up a second time.
 		if (!skipBuiltInType)
 		{
-			Copyright_LorriVik_g196 builtInType = _g2747._g2810(typeName);
-			if (builtInType != Copyright_LorriVik_g196.Unknown)
+			BuiltInType builtInType = _g2747.GetBuiltInType(typeName);
+			if (builtInType != BuiltInType.Unknown)
 			{
 				return DefaultValue(builtInType);
 			}
 		}
 
-		if (_g3710._g3257._g2387(typeName))
+		if (_g3710.Instance._g2387(typeName))
 		{
 			return "0";
 		}

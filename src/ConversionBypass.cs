@@ -12,7 +12,7 @@ public static class ConversionBypass
         foreach (string name in _g2593._g2669)
         {
             int position = -1;
-            while ((position = _g2277._g2328(text, name, position + 1, true)) > -1)
+            while ((position = CodeText.IndexOfWord(text, name, position + 1, true)) > -1)
             {
                 // The search resumes just past the match start, so the inserted marker is skipped;
                 // a name is never marked twice in one pass.
@@ -24,7 +24,7 @@ public static class ConversionBypass
             {
                 string shortName = name.Substring(lastDot + 1);
                 int shortPosition = -1;
-                while ((shortPosition = _g2277._g2328(text, shortName, shortPosition + 1, true)) > -1)
+                while ((shortPosition = CodeText.IndexOfWord(text, shortName, shortPosition + 1, true)) > -1)
                 {
                     text = text.Insert(shortPosition + shortName.Length, BypassMarker);
                 }

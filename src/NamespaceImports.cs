@@ -31,7 +31,7 @@ sealed class NamespaceImports
 				new NamespaceEntry("Microsoft.VisualBasic", new System.Collections.Generic.List<string> { "Constants", "ControlChars", "Strings" })
 			};
         }
-		else if (App._g5)
+		else if (App.IsJavaToCSharp)
         {
 			_namespaces = new System.Collections.Generic.List<NamespaceEntry>();
 			_namespaces.Add(new NamespaceEntry("System", new System.Collections.Generic.List<string>{"Array", "Console", "Convert", "DateTime", "DayOfWeek", "Enum", "Environment", "Exception",
@@ -85,12 +85,11 @@ sealed class NamespaceImports
     }
 
     /// <summary>
-    /// Does nothing unless the App._g5 target is active; only that target's list contains this
-    /// namespace.
+    /// Does nothing unless App.IsJavaToCSharp is set; only that target's list contains this namespace.
     /// </summary>
     public void UseCollectionsGeneric()
     {
-        if (App._g5)
+        if (App.IsJavaToCSharp)
         {
 	        foreach (NamespaceEntry entry in _namespaces)
 	        {
@@ -105,7 +104,7 @@ sealed class NamespaceImports
 
     public void UseInteropServices()
     {
-        if (App._g5)
+        if (App.IsJavaToCSharp)
         {
 	        foreach (NamespaceEntry entry in _namespaces)
 	        {
@@ -122,7 +121,7 @@ sealed class NamespaceImports
     {
 	    // Leaves Imports lines untouched; stripping the namespace from them would break the
 	    // directive itself.
-	    if (App._g18 && _g2253._g2258(line, "Imports "))
+	    if (App.IsVisualBasicTarget && StringUtil.StartsWith(line, "Imports "))
         {
 	        return;
         }
@@ -151,32 +150,32 @@ sealed class NamespaceImports
 	    int position = -1;
 	    // After a removal, the search restarts one character past the point of the cut. Text that
 	    // has shifted into that spot is therefore not checked again.
-	    while ((position = _g2277._g2328(line, entry.Name, position + 1, true)) > -1)
+	    while ((position = CodeText.IndexOfWord(line, entry.Name, position + 1, true)) > -1)
 	    {
-		    if (App.Copyright_LorriVik_g46)
+		    if (App.CancellationRequested)
             {
 		        return false;
             }
 
 		    // The character right after the match must be a dot, so a match on a longer name such
 		    // as "SystemX" or a bare namespace is left alone.
-		    if (_g2277._g2342(line, position + entry.Name.Length) == '.')
+		    if (CodeText.NextNonSpaceChar(line, position + entry.Name.Length) == '.')
 		    {
 			    bool canRemove = false;
 
-			    int typeStart = position + ((entry.Name) + ".").Length;
+			    int typeStart = position + entry.Name.Length + 1;
 			    // An empty TypeNames list means every qualified use can be shortened. Otherwise
 			    // only the listed type names qualify.
 			    if (entry.TypeNames.Count > 0)
 			    {
-				    string typeName = Copyright_LorriVik_g1706._g1715(line, typeStart);
+				    string typeName = IdentifierUtility.GetIdentifierAt(line, typeStart);
 				    if (typeName.Length > 0)
 				    {
 					    foreach (string knownType in entry.TypeNames)
 					    {
 						    // A type name rejected by any of these five checks keeps its
 						    // qualifier, even when it matches a listed type.
-						    if (typeName == knownType && !_g3710._g3257._g2394(knownType) && !_g3710._g3257._g2412(knownType) && !_g3710._g3257._g2400(knownType) && !_g3710._g3257._g2415(knownType) && !_g3710._g3257._g2404(knownType))
+						    if (typeName == knownType && !_g3710.Instance._g2394(knownType) && !_g3710.Instance._g2412(knownType) && !_g3710.Instance._g2400(knownType) && !_g3710.Instance._g2415(knownType) && !_g3710.Instance._g2404(knownType))
 						    {
 							    canRemove = true;
 							    break;
@@ -215,11 +214,11 @@ sealed class NamespaceImports
 		    {
 			    if (entry.Used)
 			    {
-				    if (App.Copyright_LorriVik_g21)
+				    if (App.IsCSharpTarget)
 				    {
 					    directives.Add("using " + entry.Name + ";");
 				    }
-				    else if (App._g18)
+				    else if (App.IsVisualBasicTarget)
 				    {
 					    directives.Add("Imports " + entry.Name);
 				    }
@@ -235,7 +234,7 @@ sealed class NamespaceImports
 	    }
     }
 
-	private static string LinqDirective => App.Copyright_LorriVik_g21 ? "using System.Linq;" : "Imports System.Linq";
+	private static string LinqDirective => App.IsCSharpTarget ? "using System.Linq;" : "Imports System.Linq";
 
 	/// <summary>
 	/// Only directives not already present in code are returned, joined by CRLF. The Linq directive
@@ -248,10 +247,10 @@ sealed class NamespaceImports
 		{
 			if (entry.Used)
 			{
-				if (App.Copyright_LorriVik_g21)
+				if (App.IsCSharpTarget)
 				{
-					string usingDirective = ("using " + entry.Name + ";");
-					if (_g2277.Copyright_LorriVik_g2326(code.ToString(), usingDirective, 0, true) == -1)
+					string usingDirective = "using " + entry.Name + ";";
+					if (CodeText.IndexOfCode(code.ToString(), usingDirective, 0, true) == -1)
 					{
 						if (result.Length > 0)
 						{
@@ -261,12 +260,12 @@ sealed class NamespaceImports
 						result += usingDirective;
 					}
 				}
-				else if (App._g18)
+				else if (App.IsVisualBasicTarget)
 				{
-					string importsDirective = ("Imports " + entry.Name);
+					string importsDirective = "Imports " + entry.Name;
 					// The trailing CRLF stops a longer namespace such as "Imports System.Text"
 					// from counting as a match for "Imports System".
-					if (_g2277.Copyright_LorriVik_g2326(code.ToString(), importsDirective + "\r\n", 0, true) == -1)
+					if (CodeText.IndexOfCode(code.ToString(), importsDirective + "\r\n", 0, true) == -1)
 					{
 						if (result.Length > 0)
 						{
@@ -280,7 +279,7 @@ sealed class NamespaceImports
 		}
 
 		// As with the entries, an Imports directive is matched with its line end.
-		if (_linqRequired && _g2277.Copyright_LorriVik_g2326(code.ToString() + "\r\n" + result + "\r\n", LinqDirective + (App.Copyright_LorriVik_g21 ? "" : "\r\n"), 0, true) == -1)
+		if (_linqRequired && CodeText.IndexOfCode(code.ToString() + "\r\n" + result + "\r\n", LinqDirective + (App.IsCSharpTarget ? "" : "\r\n"), 0, true) == -1)
 		{
 			if (result.Length > 0)
 			{
@@ -309,7 +308,7 @@ sealed class NamespaceImports
 			foreach (string typeName in typeNames)
 			{
 				// Type names that fail this check are silently dropped from the removable list.
-				if (!_g3710._g3257._g2375(typeName, 0))
+				if (!_g3710.Instance._g2375(typeName, 0))
 				{
 					TypeNames.Add(typeName);
 				}

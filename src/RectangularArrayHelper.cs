@@ -38,17 +38,17 @@ static class RectangularArrayHelper
 	{
 		get
 		{
-			if (App.Copyright_LorriVik_g6)
+			if (App.IsJavaToCpp)
 			{
 				return "helper_rectangular_arrays.h";
 			}
 
-			return "HelperRectangularArrays" + App._g78;
+			return "HelperRectangularArrays" + App.sTargetFileExt;
 		}
 	}
 
 	/// <summary>
-	/// Dotted names are split, and each part is passed through _g2277._g2312 before the parts are
+	/// Dotted names are split, and each part is passed through CodeText._g2312 before the parts are
 	/// joined. This keeps the result a valid identifier, for example "Rectangular" + the processed
 	/// parts + "Array".
 	/// </summary>
@@ -56,16 +56,16 @@ static class RectangularArrayHelper
 	{
 		if (typeName.IndexOf('.') > -1)
 		{
-			string[] parts = _g2277._g2323(typeName, '.', false);
+			string[] parts = CodeText.Split(typeName, '.', false);
 			typeName = "";
 			for (int i = 0; i < parts.Length; i++)
 			{
-				typeName += _g2277._g2312(parts[i].Trim());
+				typeName += CodeText._g2312(parts[i].Trim());
 			}
 		}
 		else
 		{
-			typeName = _g2277._g2312(typeName);
+			typeName = CodeText._g2312(typeName);
 		}
 
 		return "Rectangular" + typeName + "Array";
@@ -75,13 +75,13 @@ static class RectangularArrayHelper
 	{
 		get
 		{
-			return _g107._g109 + " ----------------------------------------------------------------------------------------\r\n" +
-				_g107._g109 + " Copyright © " + CopyrightInfo.CopyrightYearRange(App.ProductName) + " LorriVik, Inc.\r\n" +
-				_g107._g109 + " This class can be used by anyone provided that the copyright notice remains intact.\r\n" +
-				_g107._g109 + "\r\n" +
-				_g107._g109 + " This class includes methods to convert Java rectangular arrays (jagged arrays\r\n" +
-				_g107._g109 + " with inner arrays of the same length).\r\n" +
-				_g107._g109 + " ----------------------------------------------------------------------------------------";
+			return LineComments.Marker + " ----------------------------------------------------------------------------------------\r\n" +
+				LineComments.Marker + " Copyright © " + CopyrightInfo.CopyrightYearRange(App.ProductName) + " LorriVik, Inc.\r\n" +
+				LineComments.Marker + " This class can be used by anyone provided that the copyright notice remains intact.\r\n" +
+				LineComments.Marker + "\r\n" +
+				LineComments.Marker + " This class includes methods to convert Java rectangular arrays (jagged arrays\r\n" +
+				LineComments.Marker + " with inner arrays of the same length).\r\n" +
+				LineComments.Marker + " ----------------------------------------------------------------------------------------";
 		}
 	}
 
@@ -95,13 +95,13 @@ static class RectangularArrayHelper
 				string code = "";
 				code += HeaderComment;
 
-				if (App._g5)
+				if (App.IsJavaToCSharp)
 				{
 					// Only these two targets get a class wrapper. Under any other target, the
 					// methods follow the header without one.
 					code += "\r\ninternal static class " + ClassName + "\r\n{";
 				}
-				else if (App.Copyright_LorriVik_g6)
+				else if (App.IsJavaToCpp)
 				{
 					code += "\r\nclass ";
 					code += ClassName + "\r\n{";
@@ -124,11 +124,11 @@ static class RectangularArrayHelper
 					code += "\r\n" + _arrayTypes[key].GenerateMethod();
 				}
 
-				if (App._g5)
+				if (App.IsJavaToCSharp)
 				{
 					code += "\r\n}";
 				}
-				else if (App.Copyright_LorriVik_g6)
+				else if (App.IsJavaToCpp)
 				{
 					code += "\r\n};";
 				}
@@ -165,30 +165,30 @@ static class RectangularArrayHelper
 			int rank = _rank;
 			string method = "", arrayType = "";
 
-			if (App._g5)
+			if (App.IsJavaToCSharp)
 			{
-				arrayType = elementType + _g2277._g2348(rank, "[]");
-				method = Copyright_LorriVik_g3001._g3012 + "public static " + arrayType;
+				arrayType = elementType + CodeText.Repeat(rank, "[]");
+				method = StringConversions.Indent + "public static " + arrayType;
 				method += " " + RectangularArrayHelper.MethodName(_typeName) + typeParameter + "(";
 			}
-			else if (App.Copyright_LorriVik_g6)
+			else if (App.IsJavaToCpp)
 			{
 				if (_exactPointerDepth)
 				{
-					arrayType = elementType + _g2277._g2348(rank, "*");
+					arrayType = elementType + CodeText.Repeat(rank, "*");
 				}
 				else
 				{
 					// Example: with rank 2 and int, the return type becomes int***.
-					arrayType = elementType + _g2277._g2348(1 + rank, "*");
+					arrayType = elementType + CodeText.Repeat(1 + rank, "*");
 				}
 
 				if (typeParameter.Length > 0)
 				{
-					method = Copyright_LorriVik_g3001._g3012 + "template<typename T>\r\n";
+					method = StringConversions.Indent + "template<typename T>\r\n";
 				}
 
-				method += Copyright_LorriVik_g3001._g3012 + "static " + arrayType + " " + RectangularArrayHelper.MethodName(_typeName) + "(";
+				method += StringConversions.Indent + "static " + arrayType + " " + RectangularArrayHelper.MethodName(_typeName) + "(";
 			}
 
 			for (int dimension = 1; dimension <= rank; dimension++)
@@ -202,28 +202,28 @@ static class RectangularArrayHelper
 			}
 
 			method += ")";
-			method += "\r\n" + Copyright_LorriVik_g3001._g3012 + "{";
+			method += "\r\n" + StringConversions.Indent + "{";
 
 			string arrayName = "newArray", indent = "";
 			for (int dimension = 1; dimension <= rank; dimension++)
 			{
 				if (dimension == 1 || dimension == 2)
 				{
-					indent += Copyright_LorriVik_g3001._g3012;
+					indent += StringConversions.Indent;
 				}
 				else
 				{
-					indent += _g2277._g2348(2, Copyright_LorriVik_g3001._g3012);
+					indent += CodeText.Repeat(2, StringConversions.Indent);
 				}
 
 				string indexName = "array" + dimension;
 				string sizeName = "size" + dimension;
 
-				if (App._g5)
+				if (App.IsJavaToCSharp)
 				{
 					if (dimension == 1)
 					{
-						method += "\r\n" + Copyright_LorriVik_g3001._g3012 + Copyright_LorriVik_g3001._g3012 + arrayType + " " + arrayName;
+						method += "\r\n" + StringConversions.Indent + StringConversions.Indent + arrayType + " " + arrayName;
 					}
 					else
 					{
@@ -232,18 +232,18 @@ static class RectangularArrayHelper
 						{
 							indexer += "[array" + outer + "]";
 						}
-						method += "\r\n" + indent + Copyright_LorriVik_g3001._g3012 + arrayName + indexer;
+						method += "\r\n" + indent + StringConversions.Indent + arrayName + indexer;
 					}
 
 					// Example: at rank 3 and dimension 1, int produces "new int[size1][][]". Only
 					// the outermost size is given at each level.
-					method += " = new " + elementType + "[" + sizeName + "]" + _g2277._g2348(rank - dimension, "[]") + ";";
+					method += " = new " + elementType + "[" + sizeName + "]" + CodeText.Repeat(rank - dimension, "[]") + ";";
 				}
-				else if (App.Copyright_LorriVik_g6)
+				else if (App.IsJavaToCpp)
 				{
 					if (dimension == 1)
 					{
-						method += "\r\n" + Copyright_LorriVik_g3001._g3012 + Copyright_LorriVik_g3001._g3012 + arrayType + " " + arrayName;
+						method += "\r\n" + StringConversions.Indent + StringConversions.Indent + arrayType + " " + arrayName;
 					}
 					else
 					{
@@ -252,16 +252,16 @@ static class RectangularArrayHelper
 						{
 							indexer += "[array" + outer + "]";
 						}
-						method += "\r\n" + indent + Copyright_LorriVik_g3001._g3012 + arrayName + indexer;
+						method += "\r\n" + indent + StringConversions.Indent + arrayName + indexer;
 					}
 
 					if (_exactPointerDepth)
 					{
-						method += " = new " + elementType + _g2277._g2348(rank - dimension, "*") + "[" + sizeName + "]";
+						method += " = new " + elementType + CodeText.Repeat(rank - dimension, "*") + "[" + sizeName + "]";
 					}
 					else
 					{
-						method += " = new " + elementType + _g2277._g2348(1 + rank - dimension, "*") + "[" + sizeName + "]";
+						method += " = new " + elementType + CodeText.Repeat(1 + rank - dimension, "*") + "[" + sizeName + "]";
 					}
 					if (dimension == rank)
 					{
@@ -279,18 +279,18 @@ static class RectangularArrayHelper
 					// second loop sits inside "if (size3 > -1)".
 					if (dimension + 1 > 2)
 					{
-						loopIndent = indent + Copyright_LorriVik_g3001._g3012 + Copyright_LorriVik_g3001._g3012;
+						loopIndent = indent + StringConversions.Indent + StringConversions.Indent;
 					}
 					else
 					{
-						loopIndent = indent + Copyright_LorriVik_g3001._g3012;
+						loopIndent = indent + StringConversions.Indent;
 					}
 
 					string nextSizeName = "size" + (dimension + 1);
 					if (dimension + 1 > 2)
 					{
-						method += "\r\n" + indent + Copyright_LorriVik_g3001._g3012 + "if (" + nextSizeName + " > -1)";
-						method += "\r\n" + indent + Copyright_LorriVik_g3001._g3012 + "{";
+						method += "\r\n" + indent + StringConversions.Indent + "if (" + nextSizeName + " > -1)";
+						method += "\r\n" + indent + StringConversions.Indent + "{";
 					}
 					method += "\r\n" + loopIndent + "for (int " + indexName + " = 0; " + indexName + " < " + sizeName + "; " + indexName + "++)";
 					method += "\r\n" + loopIndent + "{";
@@ -304,36 +304,36 @@ static class RectangularArrayHelper
 			{
 				if (dimension == 2)
 				{
-					if (indent.Length >= Copyright_LorriVik_g3001._g3012.Length)
+					if (indent.Length >= StringConversions.Indent.Length)
 					{
-						indent = indent.Substring(Copyright_LorriVik_g3001._g3012.Length);
+						indent = indent.Substring(StringConversions.Indent.Length);
 					}
 				}
-				else if (indent.Length >= Copyright_LorriVik_g3001._g3012.Length * 2)
+				else if (indent.Length >= StringConversions.Indent.Length * 2)
 				{
-					indent = indent.Substring(Copyright_LorriVik_g3001._g3012.Length * 2);
+					indent = indent.Substring(StringConversions.Indent.Length * 2);
 				}
 
 				string closingIndent;
 				if (dimension > 2)
 				{
-					closingIndent = indent + Copyright_LorriVik_g3001._g3012 + Copyright_LorriVik_g3001._g3012;
+					closingIndent = indent + StringConversions.Indent + StringConversions.Indent;
 				}
 				else
 				{
-					closingIndent = indent + Copyright_LorriVik_g3001._g3012;
+					closingIndent = indent + StringConversions.Indent;
 				}
 				method += "\r\n" + closingIndent + "}";
 				if (dimension > 2)
 				{
-					method += "\r\n" + indent + Copyright_LorriVik_g3001._g3012 + "}";
+					method += "\r\n" + indent + StringConversions.Indent + "}";
 				}
 			}
 
 			method += "\r\n";
-			method += "\r\n" + Copyright_LorriVik_g3001._g3012 + Copyright_LorriVik_g3001._g3012 + "return " + arrayName + ";";
+			method += "\r\n" + StringConversions.Indent + StringConversions.Indent + "return " + arrayName + ";";
 
-			method += "\r\n" + Copyright_LorriVik_g3001._g3012 + "}";
+			method += "\r\n" + StringConversions.Indent + "}";
 
 			return method;
 		}

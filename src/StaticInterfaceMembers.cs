@@ -1,6 +1,6 @@
-internal static class Copyright_LorriVik_g3081
+internal static class StaticInterfaceMembers
 {
-	public static void _g53()
+	public static void Reset()
 	{
 		staticMembers.Clear();
 		staticFields.Clear();
@@ -11,33 +11,33 @@ internal static class Copyright_LorriVik_g3081
 		return interfaceName + "_fields";
 	}
 
-	public static void _g3103(ref string code, System.Collections.Generic.Dictionary<string, string> firstDictionary, System.Collections.Generic.Dictionary<string, string> secondDictionary, _g799 importKind, bool isFirstReference, string fileInScopeName)
+	public static void ReplaceMemberReferences(ref string code, System.Collections.Generic.Dictionary<string, string> firstDictionary, System.Collections.Generic.Dictionary<string, string> secondDictionary, ImportKind importKind, bool isFirstReference, string fileInScopeName)
 	{
-		foreach (Copyright_LorriVik_g3081.StaticInterfaceMember e in staticMembers)
+		foreach (StaticInterfaceMember e in staticMembers)
 			e.ReplaceReferences(ref code, firstDictionary, secondDictionary, importKind, isFirstReference, fileInScopeName);
 	}
 
-	public static string _g3104 => "StaticInterfaceFieldsClass";
+	public static string FieldsClassMarker => "StaticInterfaceFieldsClass";
 
-	public static void _g3105(ref string code, bool isFirstReference, string fileInScopeName, bool isAsteriskImport)
+	public static void ReplaceFieldReferences(ref string code, bool isFirstReference, string fileInScopeName, bool isAsteriskImport)
 	{
-		foreach (Copyright_LorriVik_g3081.StaticInterfaceField e in staticFields)
+		foreach (StaticInterfaceField e in staticFields)
 			e.ReplaceReferences(ref code, isFirstReference, fileInScopeName, isAsteriskImport);
 	}
 
-	public static void Copyright_LorriVik_g3106(ref string code)
+	public static void Convert(ref string code)
 	{
-		Copyright_LorriVik_g3256._g3257._g2208(true, "");
+		CurrentFileInfo.Instance._g2208(true, "");
 
-		System.Collections.Generic.List<string> li = new System.Collections.Generic.List<string>(_g2277._g2302(code));
-		_g405 state = new _g405();
+		System.Collections.Generic.List<string> li = new System.Collections.Generic.List<string>(CodeText.SplitLines(code));
+		NestingCounterStack state = new NestingCounterStack();
 
 		bool inMethod = false;
-		int parenDepth = 0;
+		int methodBraceDepth = 0;
 
 		bool inInterface = false;
 		string interfaceName = "";
-		string intfRemtString = "";
+		string interfaceAccessModifier = "";
 		int curlyBraceDepth = 0;
 		System.Collections.Generic.List<string> staticInitializerStatements = null;
 		System.Collections.Generic.List<string> staticFieldDeclarations = null;
@@ -50,18 +50,18 @@ internal static class Copyright_LorriVik_g3081
 		// loop, so the bound is re-read each pass.
 		for (int n = -1; n < li.Count - 1;)
 		{
-			if (App.Copyright_LorriVik_g46)
+			if (App.CancellationRequested)
 				return;
 
 			n++;
 			string line = li[n].TrimEnd('\r');
 			// Lines marked "ignore" were already consumed by an earlier step and are dropped when
 			// the output is rebuilt.
-			if (line == "ignore" || _g2277._g2305(line, 0, _g107._g109, true, true) || line.Trim().Length == 0)
+			if (line == "ignore" || CodeText.StartsWithAt(line, 0, LineComments.Marker, true, true) || line.Trim().Length == 0)
 				continue;
 
 			string lineComment;
-			_g107.Copyright_LorriVik_g116(ref line, out lineComment);
+			LineComments.SplitComment(ref line, out lineComment);
 
 			string extracted;
 			bool found1;
@@ -75,31 +75,31 @@ internal static class Copyright_LorriVik_g3081
 			// counters only count within a method or interface.
 			if (trimmed == "{")
 			{
-				state.Copyright_LorriVik_g411();
+				state.IncrementCurrent();
 				if (inMethod)
-					parenDepth++;
+					methodBraceDepth++;
 				if (inInterface)
 					curlyBraceDepth++;
 
 				continue;
 			}
 
-			if (_g2253._g2257(trimmed, '}'))
+			if (StringUtil.StartsWithChar(trimmed, '}'))
 			{
 				if (inEnum)
 					inEnum = false;
-				state._g412();
+				state.DecrementCurrent();
 
-				if (state._g414 == 0)
+				if (state.CurrentCount == 0)
 				{
-					state._g410();
-					Copyright_LorriVik_g3256._g3257._g2182();
+					state.PopLevel();
+					CurrentFileInfo.Instance._g2182();
 				}
 
 				if (inMethod)
 				{
-					parenDepth--;
-					if (parenDepth == 0)
+					methodBraceDepth--;
+					if (methodBraceDepth == 0)
 						inMethod = false;
 				}
 
@@ -113,18 +113,18 @@ internal static class Copyright_LorriVik_g3081
 					if (curlyBraceDepth == 0)
 					{
 						inInterface = false;
-						Copyright_LorriVik_g3256._g3257._g2182();
+						CurrentFileInfo.Instance._g2182();
 						int addCount = 0;
 
 						if (staticFieldDeclarations != null && staticFieldDeclarations.Count > 0)
 						{
 							staticStatementsWereConverted = true;
 
-							string lineIndentation = _g2277._g2298(line);
+							string lineIndentation = CodeText.LeadingWhitespace(line);
 							addCount++;
 							li.Insert(n + addCount, "");
 							addCount++;
-							li.Insert(n + addCount, lineIndentation + "public class " + FieldsClassName(interfaceName) + " //" + _g3104);
+							li.Insert(n + addCount, lineIndentation + "public class " + FieldsClassName(interfaceName) + " //" + FieldsClassMarker);
 							addCount++;
 							li.Insert(n + addCount, lineIndentation + "{");
 
@@ -147,9 +147,9 @@ internal static class Copyright_LorriVik_g3081
 							for (int k = 0; k < staticInitializerStatements.Count; k++)
 							{
 								addCount++;
-								// Statements carrying the marker prefix are inserted without it.
-								if (_g2253._g2258(staticInitializerStatements[k], Copyright_LorriVik_g3001._g3012))
-									li.Insert(n + addCount, staticInitializerStatements[k].Substring(Copyright_LorriVik_g3001._g3012.Length));
+								// Statements that start with one indent are inserted without it.
+								if (StringUtil.StartsWith(staticInitializerStatements[k], StringConversions.Indent))
+									li.Insert(n + addCount, staticInitializerStatements[k].Substring(StringConversions.Indent.Length));
 								else
 									li.Insert(n + addCount, staticInitializerStatements[k]);
 							}
@@ -157,13 +157,13 @@ internal static class Copyright_LorriVik_g3081
 						}
 
 						interfaceName = "";
-						intfRemtString = "";
+						interfaceAccessModifier = "";
 					}
 				}
 			}
-			else if (!inMethod && line.Trim() == _g467._g335 && _g415._g420(line, li, n))
+			else if (!inMethod && line.Trim() == Keywords.Static && CodeBlocks.HasAssociatedStatement(line, li, n))
 			{
-				int localMethodTo = _g415.Copyright_LorriVik_g421(li, n);
+				int localMethodTo = CodeBlocks.FindBlockEnd(li, n);
 				if (localMethodTo > -1)
 					n = localMethodTo;
 			}
@@ -171,51 +171,51 @@ internal static class Copyright_LorriVik_g3081
 			{
 				if (inInterface)
 				{
-					var hasAssociatedStatement = _g415._g420(line, li, n);
-					_g1750 interfaceMemberTypeModifier = _g1752._g1767(line, hasAssociatedStatement, "");
+					var hasAssociatedStatement = CodeBlocks.HasAssociatedStatement(line, li, n);
+					DeclarationKind interfaceMemberTypeModifier = Declarations.GetDeclarationKind(line, hasAssociatedStatement, "");
 
-					if (interfaceMemberTypeModifier == _g1750.MethodHeader)
+					if (interfaceMemberTypeModifier == DeclarationKind.MethodHeader)
 					{
-						int interfaceMethodTo = _g415.Copyright_LorriVik_g421(li, n);
+						int interfaceMethodTo = CodeBlocks.FindBlockEnd(li, n);
 						if (interfaceMethodTo > -1)
 							n = interfaceMethodTo;
 					}
-					else if (interfaceMemberTypeModifier == _g1750.FieldDeclaration)
+					else if (interfaceMemberTypeModifier == DeclarationKind.FieldDeclaration)
 					{
 						// Field declarations are only moved into the fields class when this option
 						// is off; otherwise the line is left where it is.
 						if (!Options._g3288._g3298)
 						{
-							var remtString = _g1752.Copyright_LorriVik_g1781(line);
+							var accessModifier = Declarations.GetAccessModifier(line);
 							// The modifier is added only when missing, placed after any leading
 							// access text when one was found.
-							if (_g2277._g2328(line, _g467._g335, 0, true) == -1)
+							if (CodeText.IndexOfWord(line, Keywords.Static, 0, true) == -1)
 							{
-								if (remtString.Length == 0)
-									line = _g2277._g2298(line) + _g467._g335 + " " + line.TrimStart();
+								if (accessModifier.Length == 0)
+									line = CodeText.LeadingWhitespace(line) + Keywords.Static + " " + line.TrimStart();
 								else
-									line = _g2277._g2322(line, remtString, remtString + " " + _g467._g335, false, true);
+									line = CodeText.ReplaceAllText(line, accessModifier, accessModifier + " " + Keywords.Static, false, true);
 							}
-							if (_g2277._g2328(line, _g467._g485, 0, true) == -1)
-								line = _g2277._g2322(line, _g467._g335, _g467._g335 + " " + _g467._g485, false, true);
+							if (CodeText.IndexOfWord(line, Keywords.Final, 0, true) == -1)
+								line = CodeText.ReplaceAllText(line, Keywords.Static, Keywords.Static + " " + Keywords.Final, false, true);
 
-							if (remtString.Length == 0)
-								line = _g2277._g2298(line) + _g467._g505 + " " + line.TrimStart();
+							if (accessModifier.Length == 0)
+								line = CodeText.LeadingWhitespace(line) + Keywords.Public + " " + line.TrimStart();
 
 							if (staticFieldDeclarations == null)
 								staticFieldDeclarations = new System.Collections.Generic.List<string>();
 
-							string fieldName = _g1752.Copyright_LorriVik_g1761(line);
+							string fieldName = Declarations.GetFieldName(line);
 							if (fieldName.Length > 0)
 							{
 								string nameWithStaticInterfacePrepended;
-								string ns = Copyright_LorriVik_g3256._g3257.Copyright_LorriVik_g2196;
+								string ns = CurrentFileInfo.Instance.PackageName;
 								if (ns.Length > 0) // not the default package
 									nameWithStaticInterfacePrepended = ns + "." + fieldName; // add to package
 								else
 									nameWithStaticInterfacePrepended = fieldName;
 
-								Copyright_LorriVik_g3081.StaticInterfaceField rf = new Copyright_LorriVik_g3081.StaticInterfaceField(interfaceName, fieldName, nameWithStaticInterfacePrepended);
+								StaticInterfaceField rf = new StaticInterfaceField(interfaceName, fieldName, nameWithStaticInterfacePrepended);
 								staticFields.Add(rf);
 
 								// The original line is blanked (with a preceding blank line) so
@@ -226,21 +226,21 @@ internal static class Copyright_LorriVik_g3081
 
 								// Only the first member from the same interface qualifies the
 								// line, before it is stored; the loop stops there.
-								foreach (Copyright_LorriVik_g3081.StaticInterfaceMember l in staticMembers)
+								foreach (StaticInterfaceMember l in staticMembers)
 								{
 									if (l.QualifyIfSameInterface(ref line, interfaceName))
 										break;
 								}
 
-								if (_g2253.Copyright_LorriVik_g2261(line, "->")) // lambda
+								if (StringUtil.EndsWith(line, "->")) // lambda
 								{
 									// For a lambda whose body is a braced block on following
 									// lines, the whole block is gathered into one declaration and
 									// its source lines are blanked.
 									int lambdaFrom = _g2444._g2494(li, n + 1);
-									if (lambdaFrom > -1 && _g2277._g2305(li[lambdaFrom], 0, '{', true))
+									if (lambdaFrom > -1 && CodeText.StartsWithAt(li[lambdaFrom], 0, '{', true))
 									{
-										int lambdaTo = _g415.Copyright_LorriVik_g421(li, lambdaFrom);
+										int lambdaTo = CodeBlocks.FindBlockEnd(li, lambdaFrom);
 										if (lambdaTo > -1)
 										{
 											string lambda = line + "\r\n";
@@ -265,7 +265,7 @@ internal static class Copyright_LorriVik_g3081
 										string s = staticInitializerStatements[k];
 										if (s.Length > 0)
 										{
-											s = _g2277._g2322(s, fieldName, rf.QualifiedFieldName, true, true);
+											s = CodeText.ReplaceAllText(s, fieldName, rf.QualifiedFieldName, true, true);
 											staticInitializerStatements[k] = s;
 										}
 									}
@@ -284,53 +284,53 @@ internal static class Copyright_LorriVik_g3081
 						// out and flagged instead of being moved.
 						if (_g772._g778(line, li, n, out methodString, out _, out anonClassFrom, out braceCount, out parenCount))
 						{
-							li[n] = _g107._g118(li[n]);
-							_g415._g419(li, n);
+							li[n] = LineComments.CommentOut(li[n]);
+							CodeBlocks._g419(li, n);
 							lambdaInvocationWasConverted = true;
-							Copyright_LorriVik_g1986.Copyright_LorriVik_g2011(li, n, _g355.AnonymousInnerClassCouldNotBeConverted);
+							Copyright_LorriVik_g1986.Copyright_LorriVik_g2011(li, n, Warnings.AnonymousInnerClassCouldNotBeConverted);
 						}
 						else
 						{
 							string memberName;
 
-							if (_g1752.Copyright_LorriVik_g1796(line, interfaceMemberTypeModifier, out memberName))
+							if (Declarations.Copyright_LorriVik_g1796(line, interfaceMemberTypeModifier, out memberName))
 							{
 								if (staticInitializerStatements == null)
 									staticInitializerStatements = new System.Collections.Generic.List<string>();
 
 								// The interface's own leading modifier text replaces the member's,
 								// so moved members keep the interface's visibility.
-								if (intfRemtString.Length > 0)
+								if (interfaceAccessModifier.Length > 0)
 								{
-									string typeWithRemt = _g1752.Copyright_LorriVik_g1781(line);
-									if (typeWithRemt.Length == 0)
-										line = _g2277._g2298(line) + intfRemtString + " " + line.TrimStart();
+									string memberAccessModifier = Declarations.GetAccessModifier(line);
+									if (memberAccessModifier.Length == 0)
+										line = CodeText.LeadingWhitespace(line) + interfaceAccessModifier + " " + line.TrimStart();
 									else
-										line = _g2277._g2322(line, typeWithRemt, intfRemtString, false, true);
+										line = CodeText.ReplaceAllText(line, memberAccessModifier, interfaceAccessModifier, false, true);
 								}
 
 								System.Collections.Generic.List<string> statement = new System.Collections.Generic.List<string>();
 								// The statement list starts with an empty line that becomes a
 								// separator when the statements are inserted after the interface.
 								statement.Add("");
-								_g415._g428(ref line, li, n, statement);
+								CodeBlocks._g428(ref line, li, n, statement);
 								li[n] = "ignore";
 								if (n > 0 && li[n - 1].Trim().Length == 0)
 									li[n - 1] = "ignore";
 
-								string ns = Copyright_LorriVik_g3256._g3257.Copyright_LorriVik_g2196;
+								string ns = CurrentFileInfo.Instance.PackageName;
 								string nameWithStaticInterfacePrepended;
 								if (ns.Length > 0) // not the default package
 									nameWithStaticInterfacePrepended = ns + "." + memberName; // add to package
 								else
 									nameWithStaticInterfacePrepended = memberName;
 
-								Copyright_LorriVik_g3081.StaticInterfaceMember sis = new Copyright_LorriVik_g3081.StaticInterfaceMember(interfaceName, memberName, nameWithStaticInterfacePrepended);
+								StaticInterfaceMember sis = new StaticInterfaceMember(interfaceName, memberName, nameWithStaticInterfacePrepended);
 								sis.PrepareStatements(statement);
 
 								// Fields already recorded for this interface are qualified in the
 								// new statements before they are stored.
-								foreach (Copyright_LorriVik_g3081.StaticInterfaceField rf in staticFields)
+								foreach (StaticInterfaceField rf in staticFields)
 									rf.QualifyStatements(statement, interfaceName);
 
 								staticMembers.Add(sis);
@@ -338,7 +338,7 @@ internal static class Copyright_LorriVik_g3081
 
 								// Every known member of this interface requalifies the accumulated
 								// statements, so earlier statements see members declared later.
-								foreach (Copyright_LorriVik_g3081.StaticInterfaceMember sis2 in staticMembers)
+								foreach (StaticInterfaceMember sis2 in staticMembers)
 									sis2.QualifyStatements(staticInitializerStatements, interfaceName);
 
 								// Field declarations already collected that mention this member
@@ -349,9 +349,9 @@ internal static class Copyright_LorriVik_g3081
 									for (int k = 0; k < staticFieldDeclarations.Count; k++)
 									{
 										string s = staticFieldDeclarations[k];
-										if (s.Length > 0 && !_g2277._g2305(s, 0, _g107._g109, true, true))
+										if (s.Length > 0 && !CodeText.StartsWithAt(s, 0, LineComments.Marker, true, true))
 										{
-											s = _g2277._g2322(s, memberName, interfaceName + "." + memberName, true, true);
+											s = CodeText.ReplaceAllText(s, memberName, interfaceName + "." + memberName, true, true);
 											staticFieldDeclarations[k] = s;
 										}
 									}
@@ -362,51 +362,51 @@ internal static class Copyright_LorriVik_g3081
 				}
 				else
 				{
-					bool fieldOrMethodHasAssociatedStmtWithSameIndent = _g415._g420(line, li, n);
-					_g1750 typeModifier = _g1752._g1767(line, fieldOrMethodHasAssociatedStmtWithSameIndent, Copyright_LorriVik_g3256._g3257._g2187());
+					bool fieldOrMethodHasAssociatedStmtWithSameIndent = CodeBlocks.HasAssociatedStatement(line, li, n);
+					DeclarationKind typeModifier = Declarations.GetDeclarationKind(line, fieldOrMethodHasAssociatedStmtWithSameIndent, CurrentFileInfo.Instance._g2187());
 
 					switch (typeModifier)
 					{
-						case _g1750.MethodHeader:
+						case DeclarationKind.MethodHeader:
 							inMethod = true;
-							parenDepth = 0;
+							methodBraceDepth = 0;
 							break;
 
-						case _g1750.InterfaceHeader:
+						case DeclarationKind.InterfaceHeader:
 							// The interface header is registered with its type parameters and
 							// constraints, but only when a name could be read.
 							inInterface = true;
-							interfaceName = _g1752._g1779(line);
-							intfRemtString = _g1752.Copyright_LorriVik_g1781(line);
+							interfaceName = Declarations.GetInterfaceName(line);
+							interfaceAccessModifier = Declarations.GetAccessModifier(line);
 
 							if (interfaceName.Length > 0)
 							{
 								System.Collections.Generic.List<string> typeParameters;
 								System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<string>> constraintsDictionary;
-								_g1752.Copyright_LorriVik_g1801(line, out typeParameters, out constraintsDictionary);
-								Copyright_LorriVik_g3256._g3257._g2218(interfaceName, typeParameters, constraintsDictionary, _g197.InterfaceType);
+								Declarations.GetTypeParameters(line, out typeParameters, out constraintsDictionary);
+								CurrentFileInfo.Instance.AddType(interfaceName, typeParameters, constraintsDictionary, DeclaredTypeKind.InterfaceType);
 							}
 							break;
 
-						case _g1750.ClassHeader:
-							state._g409();
-							string className = _g1752._g1777(line);
+						case DeclarationKind.ClassHeader:
+							state.PushLevel();
+							string className = Declarations.GetClassName(line);
 							if (className.Length > 0)
 							{
 								System.Collections.Generic.List<string> typeParameters;
 								System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<string>> constraintsDictionary;
-								_g1752.Copyright_LorriVik_g1801(line, out typeParameters, out constraintsDictionary);
-								Copyright_LorriVik_g3256._g3257._g2218(className, typeParameters, constraintsDictionary, _g197.ClassType);
+								Declarations.GetTypeParameters(line, out typeParameters, out constraintsDictionary);
+								CurrentFileInfo.Instance.AddType(className, typeParameters, constraintsDictionary, DeclaredTypeKind.ClassType);
 							}
 							break;
 
-						case _g1750.EnumHeader:
+						case DeclarationKind.EnumHeader:
 							inEnum = true;
 							break;
 
-						case _g1750.PackageStatement:
-							string packageName = _g1752._g1788(line);
-							Copyright_LorriVik_g3256._g3257._g2184(packageName);
+						case DeclarationKind.PackageStatement:
+							string packageName = Declarations.GetPackageName(line);
+							CurrentFileInfo.Instance.SetPackageName(packageName);
 							break;
 					}
 				}
@@ -421,7 +421,7 @@ internal static class Copyright_LorriVik_g3081
 
 			for (int n = -1; n < li.Count - 1;)
 			{
-				if (App.Copyright_LorriVik_g46)
+				if (App.CancellationRequested)
 					return;
 
 				n++;
@@ -440,9 +440,9 @@ internal static class Copyright_LorriVik_g3081
 		}
 	}
 
-	static readonly System.Collections.Generic.List<Copyright_LorriVik_g3081.StaticInterfaceField> staticFields = new System.Collections.Generic.List<Copyright_LorriVik_g3081.StaticInterfaceField>();
+	static readonly System.Collections.Generic.List<StaticInterfaceField> staticFields = new System.Collections.Generic.List<StaticInterfaceField>();
 
-	static readonly System.Collections.Generic.List<Copyright_LorriVik_g3081.StaticInterfaceMember> staticMembers = new System.Collections.Generic.List<Copyright_LorriVik_g3081.StaticInterfaceMember>();
+	static readonly System.Collections.Generic.List<StaticInterfaceMember> staticMembers = new System.Collections.Generic.List<StaticInterfaceMember>();
 
 	private sealed class StaticInterfaceMember
 	{
@@ -460,7 +460,7 @@ internal static class Copyright_LorriVik_g3081
 			// The replacement keeps any package prefix and swaps "Interface.Member" for the
 			// flattened name; e.g. qualifiedName "p.I.M" with interface "I" and member "M" yields
 			// "p.I_M".
-			if (_g2253.Copyright_LorriVik_g2261(this.qualifiedName, "." + this.interfaceName + "." + this.memberName))
+			if (StringUtil.EndsWith(this.qualifiedName, "." + this.interfaceName + "." + this.memberName))
 				replacementName = this.qualifiedName.Substring(0, this.qualifiedName.Length - 1 - this.interfaceName.Length - 1 - this.memberName.Length) + "." + FlattenedName;
 			else
 				replacementName = FlattenedName;
@@ -472,8 +472,8 @@ internal static class Copyright_LorriVik_g3081
 		{
 			get
 			{
-				if (_g2253._g2258(replacementName, Copyright_LorriVik_g3256._g3257._g2192() + "."))
-					return replacementName.Substring(Copyright_LorriVik_g3256._g3257._g2192().Length + 1);
+				if (StringUtil.StartsWith(replacementName, CurrentFileInfo.Instance._g2192() + "."))
+					return replacementName.Substring(CurrentFileInfo.Instance._g2192().Length + 1);
 
 				return replacementName;
 			}
@@ -483,7 +483,7 @@ internal static class Copyright_LorriVik_g3081
 		{
 			if (interfaceName == currentInterfaceName)
 			{
-				line = _g2277._g2322(line, memberName, currentInterfaceName + "." + memberName, true, true);
+				line = CodeText.ReplaceAllText(line, memberName, currentInterfaceName + "." + memberName, true, true);
 				return true;
 			}
 
@@ -496,24 +496,24 @@ internal static class Copyright_LorriVik_g3081
 			{
 				string s = statements[n];
 
-				if (s.Length > 0 && !_g2277._g2305(s, 0, _g107._g109, true, true))
+				if (s.Length > 0 && !CodeText.StartsWithAt(s, 0, LineComments.Marker, true, true))
 				{
 					// remove existing static
-					s = _g2277._g2322(s, _g467._g503 + " ", "", true, true);
+					s = CodeText.ReplaceAllText(s, Keywords._g503 + " ", "", true, true);
 
 					// prepend all references, including declarations, with the static interface class name
-					s = _g2277._g2322(s, memberName + "(", FlattenedName + "(", true, true);
+					s = CodeText.ReplaceAllText(s, memberName + "(", FlattenedName + "(", true, true);
 					// The blanket rename above also hits constructor calls, so "new" expressions
 					// are put back to the short member name here, leaving only declarations and
 					// plain calls renamed.
-					s = _g2277._g2322(s, "new " + FlattenedName + "(", "new " + memberName + "(", true, true);
-					s = _g2277._g2322(s, "class " + memberName, "class " + FlattenedName, true, true);
-					s = _g2277._g2322(s, "interface " + memberName, "interface " + FlattenedName, true, true);
-					s = _g2277._g2322(s, "enum " + memberName, "enum " + FlattenedName, true, true);
+					s = CodeText.ReplaceAllText(s, "new " + FlattenedName + "(", "new " + memberName + "(", true, true);
+					s = CodeText.ReplaceAllText(s, "class " + memberName, "class " + FlattenedName, true, true);
+					s = CodeText.ReplaceAllText(s, "interface " + memberName, "interface " + FlattenedName, true, true);
+					s = CodeText.ReplaceAllText(s, "enum " + memberName, "enum " + FlattenedName, true, true);
 
 					// Runs last so the earlier renames are in place; every remaining occurrence of
 					// the member name is qualified with the interface name.
-					s = _g2277._g2322(s, memberName, interfaceName + "." + memberName, true, true);
+					s = CodeText.ReplaceAllText(s, memberName, interfaceName + "." + memberName, true, true);
 
 					statements[n] = s;
 				}
@@ -528,16 +528,16 @@ internal static class Copyright_LorriVik_g3081
 				{
 					string s = statements[n];
 
-					if (s.Length > 0 && !_g2277._g2305(s, 0, _g107._g109, true, true))
+					if (s.Length > 0 && !CodeText.StartsWithAt(s, 0, LineComments.Marker, true, true))
 					{
 						// Nested type declarations for this member are skipped whole, so their
 						// bodies are not requalified; the loop resumes after the block's closing
 						// line.
-						if (_g2277._g2328(s, "class " + memberName, 0, true) > -1 ||
-							_g2277._g2328(s, "interface " + memberName, 0, true) > -1 ||
-							_g2277._g2328(s, "enum " + memberName, 0, true) > -1)
+						if (CodeText.IndexOfWord(s, "class " + memberName, 0, true) > -1 ||
+							CodeText.IndexOfWord(s, "interface " + memberName, 0, true) > -1 ||
+							CodeText.IndexOfWord(s, "enum " + memberName, 0, true) > -1)
 						{
-							int localTypeTo = _g415.Copyright_LorriVik_g421(statements, n);
+							int localTypeTo = CodeBlocks.FindBlockEnd(statements, n);
 							if (localTypeTo > -1)
 							{
 								n = localTypeTo;
@@ -545,7 +545,7 @@ internal static class Copyright_LorriVik_g3081
 							}
 						}
 
-						s = _g2277._g2322(s, memberName, currentInterfaceName + "." + memberName, true, true);
+						s = CodeText.ReplaceAllText(s, memberName, currentInterfaceName + "." + memberName, true, true);
 
 						statements[n] = s;
 					}
@@ -553,47 +553,47 @@ internal static class Copyright_LorriVik_g3081
 			}
 		}
 
-		public void ReplaceReferences(ref string code, System.Collections.Generic.Dictionary<string, string> firstDictionary, System.Collections.Generic.Dictionary<string, string> secondDictionary, _g799 importKind, bool isFirstReference, string fileInScopeName)
+		public void ReplaceReferences(ref string code, System.Collections.Generic.Dictionary<string, string> firstDictionary, System.Collections.Generic.Dictionary<string, string> secondDictionary, ImportKind importKind, bool isFirstReference, string fileInScopeName)
 		{
 			int position = -1;
 
-			while ((position = _g2277.Copyright_LorriVik_g2326(code, memberName, position + 1, true)) > -1)
+			while ((position = CodeText.IndexOfCode(code, memberName, position + 1, true)) > -1)
 			{
-				if (App.Copyright_LorriVik_g46)
+				if (App.CancellationRequested)
 					return;
 
 				string beforeReferenceStr = code.Substring(0, position).TrimEnd();
 
 				// A name preceded by one of these keywords is taken as a local declaration and
 				// left alone.
-				if (_g2277.Copyright_LorriVik_g2306(beforeReferenceStr, beforeReferenceStr.Length - 1, _g467._g474, false, true) ||
-					_g2277.Copyright_LorriVik_g2306(beforeReferenceStr, beforeReferenceStr.Length - 1, _g467._g493, false, true) ||
-					_g2277.Copyright_LorriVik_g2306(beforeReferenceStr, beforeReferenceStr.Length - 1, _g467.Copyright_LorriVik_g481, false, true))
+				if (CodeText.EndsWithAt(beforeReferenceStr, beforeReferenceStr.Length - 1, Keywords._g474, false, true) ||
+					CodeText.EndsWithAt(beforeReferenceStr, beforeReferenceStr.Length - 1, Keywords._g493, false, true) ||
+					CodeText.EndsWithAt(beforeReferenceStr, beforeReferenceStr.Length - 1, Keywords.Copyright_LorriVik_g481, false, true))
 				{
 					// ignore these, since they are likely part of local code
 					continue;
 				}
-				else if (Copyright_LorriVik_g1706._g1714(code, position)) // confirm precedes: "."
+				else if (IdentifierUtility.IsPrecededByDot(code, position)) // confirm precedes: "."
 				{
 					// The start position skips the dot and the character before the name, so the
 					// qualifier ending just before ".member" is read back.
-					string staticInterfaceWithOrWithoutPackage = Copyright_LorriVik_g1706._g1713(code, position - 1 - 1/* precedes: "." */);
+					string staticInterfaceWithOrWithoutPackage = IdentifierUtility.GetQualifiedIdentifierEndingAt(code, position - 1 - 1/* precedes: "." */);
 
 					// confirm staticInterfaceWithOrWithoutPackage obtained references the target static interface
 					if (_g2747._g2850(staticInterfaceWithOrWithoutPackage + "." + memberName, qualifiedName))
 					{
 						// The import conversion runs on a copy; its output is discarded.
-						if (_g2277._g2305(code, 0, "import", true, true))
+						if (CodeText.StartsWithAt(code, 0, "import", true, true))
 						{
 							// in case import is not used
 							string s = code;
 							_g3277.Copyright_LorriVik_g3286(ref s, firstDictionary, secondDictionary, importKind, out _);
 						}
 
-						if (staticInterfaceWithOrWithoutPackage == interfaceName || _g2253.Copyright_LorriVik_g2261(staticInterfaceWithOrWithoutPackage, "." + interfaceName))
+						if (staticInterfaceWithOrWithoutPackage == interfaceName || StringUtil.EndsWith(staticInterfaceWithOrWithoutPackage, "." + interfaceName))
 						{
 							// rename references to the static interface class and its package and to the field
-							int fromIdx = _g2253.Copyright_LorriVik_g2266(code, staticInterfaceWithOrWithoutPackage, position);
+							int fromIdx = StringUtil.LastIndexOf(code, staticInterfaceWithOrWithoutPackage, position);
 
 							// The package part is whatever precedes the interface name, including
 							// its trailing dot; e.g. "p.I" gives "p.".
@@ -603,19 +603,19 @@ internal static class Copyright_LorriVik_g3081
 
 							// Occurrences that the check flags are kept as written.
 							if (!_g2747._g2864(code, fromIdx, fromString, false))
-								code = _g2253._g2255(code, fromIdx, fromString.Length, toString);
+								code = StringUtil.ReplaceRange(code, fromIdx, fromString.Length, toString);
 						}
 					}
 				}
 				else if (isFirstReference && fileInScopeName == interfaceName) // if first reference to the conversion group file reference of just the field name (without static interface class name) is found
 				{
 					if (!_g2747._g2864(code, position, memberName, false))
-						code = _g2253._g2255(code, position, memberName.Length, FlattenedName);
+						code = StringUtil.ReplaceRange(code, position, memberName.Length, FlattenedName);
 				}
-				else if (_g2747._g2850(memberName, qualifiedName) && !_g3710._g3257._g2375(memberName))
+				else if (_g2747._g2850(memberName, qualifiedName) && !_g3710.Instance._g2375(memberName))
 				{
 					if (!_g2747._g2864(code, position, memberName, false))
-						code = _g2253._g2255(code, position, memberName.Length, ReplacementWithoutPackage);
+						code = StringUtil.ReplaceRange(code, position, memberName.Length, ReplacementWithoutPackage);
 				}
 			}
 		}
@@ -636,20 +636,20 @@ internal static class Copyright_LorriVik_g3081
 
 			// Same shape as for members, but the field moves under the fields class; e.g. "p.I.F"
 			// yields "p.I_fields.F", and a bare "F" yields "I_fields.F".
-			if (_g2253.Copyright_LorriVik_g2261(this.qualifiedName, "." + this.interfaceName + "." + this.fieldName))
-				replacementName = this.qualifiedName.Substring(0, this.qualifiedName.Length - 1 - this.interfaceName.Length - 1 - this.fieldName.Length) + "." + Copyright_LorriVik_g3081.FieldsClassName(this.interfaceName) + "." + this.fieldName;
+			if (StringUtil.EndsWith(this.qualifiedName, "." + this.interfaceName + "." + this.fieldName))
+				replacementName = this.qualifiedName.Substring(0, this.qualifiedName.Length - 1 - this.interfaceName.Length - 1 - this.fieldName.Length) + "." + FieldsClassName(this.interfaceName) + "." + this.fieldName;
 			else
-				replacementName = Copyright_LorriVik_g3081.FieldsClassName(this.interfaceName) + "." + this.fieldName;
+				replacementName = FieldsClassName(this.interfaceName) + "." + this.fieldName;
 		}
 
-		public string QualifiedFieldName => Copyright_LorriVik_g3081.FieldsClassName(interfaceName) + "." + fieldName;
+		public string QualifiedFieldName => FieldsClassName(interfaceName) + "." + fieldName;
 
 		private string ReplacementWithoutPackage
 		{
 			get
 			{
-				if (_g2253._g2258(replacementName, Copyright_LorriVik_g3256._g3257._g2192() + "."))
-					return replacementName.Substring(Copyright_LorriVik_g3256._g3257._g2192().Length + 1);
+				if (StringUtil.StartsWith(replacementName, CurrentFileInfo.Instance._g2192() + "."))
+					return replacementName.Substring(CurrentFileInfo.Instance._g2192().Length + 1);
 
 				return replacementName;
 			}
@@ -663,10 +663,10 @@ internal static class Copyright_LorriVik_g3081
 				{
 					string s = statements[n];
 
-					if (s.Length > 0 && !_g2277._g2305(s, 0, _g107._g109, true, true))
+					if (s.Length > 0 && !CodeText.StartsWithAt(s, 0, LineComments.Marker, true, true))
 					{
 						// prepend all references, including declarations, with the static interface fields class name
-						s = _g2277._g2322(s, fieldName, QualifiedFieldName, true, true);
+						s = CodeText.ReplaceAllText(s, fieldName, QualifiedFieldName, true, true);
 
 						statements[n] = s;
 					}
@@ -677,42 +677,42 @@ internal static class Copyright_LorriVik_g3081
 		public void ReplaceReferences(ref string code, bool isFirstReference, string fileInScopeName, bool isAsteriskImport)
 		{
 			// Fields matched by this check are never rewritten in other code.
-			if (_g3710._g3257._g2400(fieldName))
+			if (_g3710.Instance._g2400(fieldName))
 				return;
 
 			int position = -1;
 
-			while ((position = _g2277.Copyright_LorriVik_g2326(code, fieldName, position + 1, true)) > -1)
+			while ((position = CodeText.IndexOfCode(code, fieldName, position + 1, true)) > -1)
 			{
-				if (App.Copyright_LorriVik_g46)
+				if (App.CancellationRequested)
 					return;
 
-				if (Copyright_LorriVik_g1706._g1714(code, position)) // confirm precedes: "."
+				if (IdentifierUtility.IsPrecededByDot(code, position)) // confirm precedes: "."
 				{
-					string staticInterfaceWithOrWithoutPackage = Copyright_LorriVik_g1706._g1713(code, position - 1 - 1/* precedes: "." */);
+					string staticInterfaceWithOrWithoutPackage = IdentifierUtility.GetQualifiedIdentifierEndingAt(code, position - 1 - 1/* precedes: "." */);
 
 					// confirm staticInterfaceWithOrWithoutPackage obtained references the target static interface
 					if (_g2747._g2850(staticInterfaceWithOrWithoutPackage + "." + fieldName, qualifiedName) &&
 					    (staticInterfaceWithOrWithoutPackage == interfaceName ||
-					     _g2253.Copyright_LorriVik_g2261(staticInterfaceWithOrWithoutPackage, "." + interfaceName)))
+					     StringUtil.EndsWith(staticInterfaceWithOrWithoutPackage, "." + interfaceName)))
 					{
 						// rename references to the static interface and to the field
 						int dotToReferenceIdx = position - 1 /* count "." */ - interfaceName.Length;
 
-						code = _g2253._g2255(code, dotToReferenceIdx, interfaceName.Length + 1 + fieldName.Length, QualifiedFieldName);
+						code = StringUtil.ReplaceRange(code, dotToReferenceIdx, interfaceName.Length + 1 + fieldName.Length, QualifiedFieldName);
 					}
 				}
 				else if (isFirstReference && fileInScopeName == interfaceName) /* this is the first reference of the file-in-scope
 																			conversion group file's reference of just the field name
 																			(without static interface class name) */
 				{
-					code = _g2253._g2255(code, position, fieldName.Length, QualifiedFieldName);
+					code = StringUtil.ReplaceRange(code, position, fieldName.Length, QualifiedFieldName);
 				}
 				else if (isAsteriskImport || /* in asterisk import conversions, change all references generally */
-				         _g2277._g2342(code, position + fieldName.Length) != '=' /* otherwise do not convert if assigning to a static reference */)
+				         CodeText.NextNonSpaceChar(code, position + fieldName.Length) != '=' /* otherwise do not convert if assigning to a static reference */)
 				{
 					if (_g2747._g2850(fieldName, qualifiedName))
-						code = _g2253._g2255(code, position, fieldName.Length, ReplacementWithoutPackage);
+						code = StringUtil.ReplaceRange(code, position, fieldName.Length, ReplacementWithoutPackage);
 				}
 			}
 		}
