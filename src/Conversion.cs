@@ -32,18 +32,18 @@ using System.Linq;
             {
                 int varArgsIndex = TextSearch.IndexOfText(type, "...");
 
-                string type1 = type.Substring(0, varArgsIndex).Trim();
+                string elementType = type.Substring(0, varArgsIndex).Trim();
                 parameterName = type.Substring(varArgsIndex + "...".Length).Trim();
                 isSingleArgumentVarArgsParameter = true;
 
-                string type2;
+                string elementTypeWithoutBrackets;
 
                 int bracketCharIndex;
-                if (TextSearch.EndsWithChar(type1, ']'))
+                if (TextSearch.EndsWithChar(elementType, ']'))
                 {
-                    int openingBracketIndex = Brackets.FindOpeningSquareBracket(type1, type1.Length - 1);
-                    string bracketsWithCommas = type1.Substring(openingBracketIndex);
-                    type2 = type1.Substring(0, openingBracketIndex).TrimEnd();
+                    int openingBracketIndex = Brackets.FindOpeningSquareBracket(elementType, elementType.Length - 1);
+                    string bracketsWithCommas = elementType.Substring(openingBracketIndex);
+                    elementTypeWithoutBrackets = elementType.Substring(0, openingBracketIndex).TrimEnd();
                     // For a varargs parameter the array part is "[]" followed by any brackets
                     // already on the element type, e.g. "int[]... a" gives "[][]".
                     arrayDimension = "[]" + bracketsWithCommas;
@@ -51,23 +51,23 @@ using System.Linq;
                 else
                 {
                     arrayDimension = "[]";
-                    type2 = type1;
+                    elementTypeWithoutBrackets = elementType;
                 }
 
-                bracketCharIndex = type1.IndexOf('<');
+                bracketCharIndex = elementType.IndexOf('<');
                 if (bracketCharIndex > -1)
                 {
-                    typeWithoutArrayOrTypeArguments = type1.Substring(0, bracketCharIndex).TrimEnd();
+                    typeWithoutArrayOrTypeArguments = elementType.Substring(0, bracketCharIndex).TrimEnd();
 
-                    int closingBracketIndex = Brackets.FindClosingAngleBracket(type1, bracketCharIndex);
+                    int closingBracketIndex = Brackets.FindClosingAngleBracket(elementType, bracketCharIndex);
                     if (closingBracketIndex > -1)
                     {
-                        typeArguments = type1.Substring(bracketCharIndex, (1 + closingBracketIndex) - bracketCharIndex);
+                        typeArguments = elementType.Substring(bracketCharIndex, (1 + closingBracketIndex) - bracketCharIndex);
                     }
                 }
                 else
                 {
-                    typeWithoutArrayOrTypeArguments = type2;
+                    typeWithoutArrayOrTypeArguments = elementTypeWithoutBrackets;
                 }
                 typeInFull = TypeHandling.ConvertTypeName(typeWithoutArrayOrTypeArguments);
                 return true;
@@ -242,8 +242,8 @@ using System.Linq;
                 {
                     if (methodInfoBeforeParameterListWithoutTypeParametersCount == 2)
                     {
-                        int methodVisibilityKeywordIndex = WordSearch.IndexOfWord(perFileMethodOrConstructor, Keywords.Static, 0, true);
-                        if (Declarations.IsConstructorDeclaration(perFileMethodOrConstructor) || (methodVisibilityKeywordIndex > -1 && methodVisibilityKeywordIndex < openingParenthesisIndex))
+                        int staticKeywordIndex = WordSearch.IndexOfWord(perFileMethodOrConstructor, Keywords.Static, 0, true);
+                        if (Declarations.IsConstructorDeclaration(perFileMethodOrConstructor) || (staticKeywordIndex > -1 && staticKeywordIndex < openingParenthesisIndex))
                         {
                             addConstructorExplicitlyImplemented = true;
                         }
@@ -383,8 +383,8 @@ using System.Linq;
                                     {
                                         string allParameters = CurrentMethod.Declaration;
                                         int parenthesisOfPerFileMethodIndex = allParameters.IndexOf('(');
-                                        string[] parameters2 = WordSearch.SplitOutsideBrackets(Brackets.GetInnerText(allParameters, parenthesisOfPerFileMethodIndex), ',', false);
-                                        int genericTypeParameterCount2 = 0;
+                                        string[] declaredParameters = WordSearch.SplitOutsideBrackets(Brackets.GetInnerText(allParameters, parenthesisOfPerFileMethodIndex), ',', false);
+                                        int precedingExtendsCount = 0;
                                         int extendsIndex = -1;
                                         // Counts "extends" words ahead of the parameter list,
                                         // which belong to the method's own generic type
@@ -396,16 +396,16 @@ using System.Linq;
                                             {
                                                 break;
                                             }
-                                            genericTypeParameterCount2++;
+                                            precedingExtendsCount++;
                                         }
 
                                         // Earlier parameters with an "extends" bound each add one
                                         // more to the offset used to index methodParameterTypes.
                                         for (int p2 = 0; p2 < p; p2++)
                                         {
-                                            if (WordSearch.IndexOfWord(parameters2[p2], Keywords.Extends, 0, true) > -1)
+                                            if (WordSearch.IndexOfWord(declaredParameters[p2], Keywords.Extends, 0, true) > -1)
                                             {
-                                                genericTypeParameterCount2++;
+                                                precedingExtendsCount++;
                                             }
                                         }
 
@@ -420,11 +420,11 @@ using System.Linq;
                                         }
 
                                         string fullGenericTypeList = "";
-                                        int genericTypeParameterIndex2 = 0;
+                                        int wildcardNumberInParameter = 0;
                                         int genericTypeParameterIndex = -1;
                                         while ((genericTypeParameterIndex = TextSearch.IndexOfText(typeArguments, "JavaToCSharpGenericWildcard", genericTypeParameterIndex + 1)) > -1)
                                         {
-                                            genericTypeParameterIndex2++;
+                                            wildcardNumberInParameter++;
                                             genericTypeParameterCount++;
                                             // Wildcard names are numbered per parameter list: T1,
                                             // T2, ... in order of appearance across all
@@ -451,14 +451,14 @@ using System.Linq;
                                                 // declaration splits into as many parameters as the
                                                 // list being converted, so p indexes the same
                                                 // parameter in both.
-                                                if (methodParameterTypes != null && methodParameterTypes.Count > 0 && parameters.Length == parameters2.Length && WordSearch.IndexOfWord(parameters2[p], Keywords.Extends, 0, true) > -1)
+                                                if (methodParameterTypes != null && methodParameterTypes.Count > 0 && parameters.Length == declaredParameters.Length && WordSearch.IndexOfWord(declaredParameters[p], Keywords.Extends, 0, true) > -1)
                                                 {
                                                     // Position of this wildcard in methodParameterTypes:
                                                     // the "extends" words counted before the parameter
                                                     // list and in earlier parameters, plus this
                                                     // wildcard's 1-based position within the current
                                                     // parameter, minus one.
-                                                    int index = genericTypeParameterCount2 + genericTypeParameterIndex2 - 1;
+                                                    int index = precedingExtendsCount + wildcardNumberInParameter - 1;
                                                     if (methodParameterTypes.Count > index)
                                                     {
                                                         methodParameterTypes[index] = methodParameterTypes[index].Replace("JavaToCSharpGenericWildcard", newParameter);
@@ -686,8 +686,8 @@ public sealed class FileConverter
     /// </summary>
     public void Convert()
     {
-            int mutipleFileClassCount;
-            string convertedCode = Preprocessor.Convert(_text, out mutipleFileClassCount, true, _commentsOnly, _convertedFileName, false);
+        int topLevelTypeCount;
+        string convertedCode = Preprocessor.Convert(_text, out topLevelTypeCount, true, _commentsOnly, _convertedFileName, false);
         if (App.CancellationRequested)
         {
             return;
@@ -763,11 +763,11 @@ internal static class TypeDeclarationConversion
     /// <summary>
     /// In this code the Implements keyword is looked up before Extends. The Serializable interface
     /// is dropped and sets isSerializable; other implemented types go into the list, and the
-    /// extends part becomes typeParameters.
+    /// extends part becomes baseClass.
     /// </summary>
-    public static void ConvertClassDeclaration(ref string classDeclaration, List<string> inheritsAndImplementsList, out string typeParameters, out bool isSerializable, out bool isFinal, out bool isStatic)
+    public static void ConvertClassDeclaration(ref string classDeclaration, List<string> inheritsAndImplementsList, out string baseClass, out bool isSerializable, out bool isFinal, out bool isStatic)
     {
-        typeParameters = "";
+        baseClass = "";
         isSerializable = false;
         isStatic = WordSearch.IndexOfWord(classDeclaration, Keywords.Static, 0, true) > -1;
 
@@ -782,48 +782,48 @@ internal static class TypeDeclarationConversion
             }
         }
 
-        int inheritsIndex = WordSearch.IndexOfWord(classDeclaration, Keywords.Implements, 0, true);
-        if (inheritsIndex > -1)
+        int implementsIndex = WordSearch.IndexOfWord(classDeclaration, Keywords.Implements, 0, true);
+        if (implementsIndex > -1)
         {
             // A keyword found inside angle brackets belongs to a generic bound, not to the class
             // header, so it is ignored.
-            if (Brackets.IsInside(classDeclaration, inheritsIndex, BracketKind.Angle))
-            {
-                inheritsIndex = -1;
-            }
-            else
-            {
-                string[] derivedTypes = WordSearch.SplitOutsideBrackets(classDeclaration.Substring(inheritsIndex + Keywords.Implements.Length).Trim(), ',', false);
-
-                for (int d = 0; d < derivedTypes.Length; d++)
-                {
-                    if (derivedTypes[d].Trim() == "Serializable" || derivedTypes[d].Trim() == "java.io.Serializable")
-                    {
-                        isSerializable = true;
-                    }
-                    else
-                    {
-                        inheritsAndImplementsList.Add(derivedTypes[d].Trim());
-                    }
-                }
-                classDeclaration = classDeclaration.Substring(0, inheritsIndex).TrimEnd();
-            }
-        }
-
-        int implementsIndex = WordSearch.IndexOfWord(classDeclaration, Keywords.Extends, 0, true);
-        if (implementsIndex > -1)
-        {
             if (Brackets.IsInside(classDeclaration, implementsIndex, BracketKind.Angle))
             {
                 implementsIndex = -1;
             }
             else
             {
-                string interfaces = classDeclaration.Substring(implementsIndex + Keywords.Extends.Length).Trim();
+                string[] implementedTypes = WordSearch.SplitOutsideBrackets(classDeclaration.Substring(implementsIndex + Keywords.Implements.Length).Trim(), ',', false);
 
-                typeParameters = TypeParsing.ConvertTypeList(interfaces, -1, TypeListOptions.None);
-
+                for (int d = 0; d < implementedTypes.Length; d++)
+                {
+                    if (implementedTypes[d].Trim() == "Serializable" || implementedTypes[d].Trim() == "java.io.Serializable")
+                    {
+                        isSerializable = true;
+                    }
+                    else
+                    {
+                        inheritsAndImplementsList.Add(implementedTypes[d].Trim());
+                    }
+                }
                 classDeclaration = classDeclaration.Substring(0, implementsIndex).TrimEnd();
+            }
+        }
+
+        int extendsIndex = WordSearch.IndexOfWord(classDeclaration, Keywords.Extends, 0, true);
+        if (extendsIndex > -1)
+        {
+            if (Brackets.IsInside(classDeclaration, extendsIndex, BracketKind.Angle))
+            {
+                extendsIndex = -1;
+            }
+            else
+            {
+                string extendedType = classDeclaration.Substring(extendsIndex + Keywords.Extends.Length).Trim();
+
+                baseClass = TypeParsing.ConvertTypeList(extendedType, -1, TypeListOptions.None);
+
+                classDeclaration = classDeclaration.Substring(0, extendsIndex).TrimEnd();
             }
         }
 
@@ -837,48 +837,48 @@ internal static class TypeDeclarationConversion
     /// Interfaces drop final and static. Serializable and java.io.Serializable are removed from the
     /// extended list.
     /// </summary>
-    public static void ConvertInterfaceDeclaration(ref string classDeclaration, out string typeParameters)
+    public static void ConvertInterfaceDeclaration(ref string classDeclaration, out string baseInterfaces)
     {
-        typeParameters = "";
+        baseInterfaces = "";
 
         classDeclaration = WordSearch.ReplaceWord(classDeclaration, Keywords.Final + " ", "", false, true);
         classDeclaration = WordSearch.ReplaceWord(classDeclaration, Keywords.Static + " ", "", false, true);
 
-        int implementsIndex = WordSearch.IndexOfWord(classDeclaration, Keywords.Extends, 0, true);
-        if (implementsIndex > -1)
+        int extendsIndex = WordSearch.IndexOfWord(classDeclaration, Keywords.Extends, 0, true);
+        if (extendsIndex > -1)
         {
-            if (Brackets.IsInside(classDeclaration, implementsIndex, BracketKind.Angle))
+            if (Brackets.IsInside(classDeclaration, extendsIndex, BracketKind.Angle))
             {
-                implementsIndex = -1;
+                extendsIndex = -1;
             }
             else
             {
-                typeParameters = classDeclaration.Substring(implementsIndex + Keywords.Extends.Length).Trim();
+                baseInterfaces = classDeclaration.Substring(extendsIndex + Keywords.Extends.Length).Trim();
 
-                classDeclaration = classDeclaration.Substring(0, implementsIndex).TrimEnd();
+                classDeclaration = classDeclaration.Substring(0, extendsIndex).TrimEnd();
 
-                if (TextSearch.IndexOfText(typeParameters, "Serializable") > -1)
+                if (TextSearch.IndexOfText(baseInterfaces, "Serializable") > -1)
                 {
                     // remove Serializable
-                    string[] ParameterList = WordSearch.SplitOutsideBrackets(typeParameters, ',', false);
+                    string[] interfaceList = WordSearch.SplitOutsideBrackets(baseInterfaces, ',', false);
 
-                    string parametersWithoutSerializable = "";
+                    string interfacesWithoutSerializable = "";
 
-                    for (int p = 0; p < ParameterList.Length; p++)
+                    for (int p = 0; p < interfaceList.Length; p++)
                     {
-                        string type = ParameterList[p].Trim();
+                        string type = interfaceList[p].Trim();
                         if (type == "Serializable" || type == "java.io.Serializable")
                         {
                             continue;
                         }
 
-                        if (parametersWithoutSerializable.Length > 0)
+                        if (interfacesWithoutSerializable.Length > 0)
                         {
-                            parametersWithoutSerializable += ", ";
+                            interfacesWithoutSerializable += ", ";
                         }
-                        parametersWithoutSerializable += type;
+                        interfacesWithoutSerializable += type;
                     }
-                    typeParameters = parametersWithoutSerializable;
+                    baseInterfaces = interfacesWithoutSerializable;
                 }
             }
         }
