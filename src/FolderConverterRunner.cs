@@ -48,9 +48,8 @@ internal static class FolderConverterRunner
         // Binary files are recorded before the conversion and restored afterwards, so converted
         // output or copied files do not leave them replaced.
         FileIO.CollectBinaryFiles(s_folderIn, s_folderOut, s_folderIn, s_folderOut, a_binaryFiles);
-        Action<string> setPassHandler = ConsoleCommon.SetPass;
         FolderConverter worker = new FolderConverter(a_files, s_folderIn, s_folderOut);
-        worker.SetProgressHandlers(new Progress<string>(setPassHandler), null, null, null);
+        worker.SetProgressHandlers(new Progress<string>(ConsoleCommon.SetPass), null, null, null);
         worker.Run();
         int convertedFileCount = worker.ConvertedFileCount;
         // After a cancel, the recorded binary files are restored, but no report is written and no

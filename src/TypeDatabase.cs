@@ -114,9 +114,9 @@ internal sealed class TypeDatabase
     /// <summary>
     /// Types match by position: by name, or where either side is a type parameter.
     /// </summary>
-    public bool SignatureTypesMatch(List<SignatureType> types1, List<SignatureType> types2)
+    public bool SignatureTypesMatch(List<SignatureType> parameterTypes, List<SignatureType> baseParameterTypes)
     {
-        return types1.Count == types2.Count && types1.Zip(types2, (a, b) => a.IsTypeParameter || b.IsTypeParameter || a.Name == b.Name).All(match => match);
+        return parameterTypes.Count == baseParameterTypes.Count && parameterTypes.Zip(baseParameterTypes, (a, b) => a.IsTypeParameter || b.IsTypeParameter || a.Name == b.Name).All(match => match);
     }
 }
 

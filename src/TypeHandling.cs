@@ -32,13 +32,13 @@ internal static class TypeHandling {
 
 		remainder = declaration.Substring(typeName.Length);
 
-		bool b = false;
+		bool hasGenericPart = false;
 		if (WordSearch.IsNextNonSpaceChar(remainder, 0, '<', true)) {
 			int start = TextSearch.IndexOfText(remainder, "<", 0);
 			if (start > -1) {
 				int end = Brackets.FindClosingAngleBracket(remainder, start);
 				genericPart = "<" + Brackets.GetInnerText(remainder, start) + ">";
-				b = true;
+				hasGenericPart = true;
 				// A member access right after the closing angle, as in Map<K,V>.Entry, stays with
 				// the generic part; it is removed before the brackets so that start and end still
 				// point at them.
@@ -66,7 +66,7 @@ internal static class TypeHandling {
 
 		// Wrapping in System.Nullable is skipped for generic types, because it would overwrite
 		// genericPart.
-		if (Options.Instance.UseNullableReturnTypes && ! b) {
+		if (Options.Instance.UseNullableReturnTypes && !hasGenericPart) {
 			if (TypeDatabase.Instance.IsPrimitiveType(typeName) || (!Options.Instance.NullableForPrimitivesOnly && TypeDatabase.Instance.IsValueType(typeName))) {
 				genericPart = "<" + convertedType + ">";
 				typeName = "System.Nullable";

@@ -41,7 +41,7 @@ public sealed class Warning
                     return Options.Instance.TaskPrefix + _text;
                 default:
                     return "";
-            };
+            }
         }
     }
 }
