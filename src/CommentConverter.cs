@@ -30,10 +30,10 @@ internal static class CommentConverter
         bool inRemovedBlock = false;
         bool inCommentedOutBlock = false;
         bool innerCommentFlag = false;
-        string csOpeningTag = "<" + Options.Current.CommentedCodeTag + ">";
-        string csClosingTag = "</" + Options.Current.CommentedCodeTag + ">";
-        string abcOpeningTag = "<" + Options.Current.RemovedCodeTag + ">";
-        string abcClosingTag = "</" + Options.Current.RemovedCodeTag + ">";
+        string commentedCodeOpeningTag = "<" + Options.Current.CommentedCodeTag + ">";
+        string commentedCodeClosingTag = "</" + Options.Current.CommentedCodeTag + ">";
+        string removedCodeOpeningTag = "<" + Options.Current.RemovedCodeTag + ">";
+        string removedCodeClosingTag = "</" + Options.Current.RemovedCodeTag + ">";
         int index = -1;
         while (index < lines.Count - 1)
         {
@@ -47,7 +47,7 @@ internal static class CommentConverter
 
             if (inRemovedBlock)
             {
-                if (CodeText.StartsWithAt(line, 0, LineComments.Marker, true, true) && CodeText.IndexOfCode(line, abcClosingTag, 0, true) > -1)
+                if (CodeText.StartsWithAt(line, 0, LineComments.Marker, true, true) && CodeText.IndexOfCode(line, removedCodeClosingTag, 0, true) > -1)
                 {
                     inRemovedBlock = false;
                 }
@@ -55,7 +55,7 @@ internal static class CommentConverter
             }
             else if (inCommentedOutBlock)
             {
-                if (CodeText.StartsWithAt(line, 0, LineComments.Marker, true, true) && CodeText.IndexOfCode(line, csClosingTag, 0, true) > -1)
+                if (CodeText.StartsWithAt(line, 0, LineComments.Marker, true, true) && CodeText.IndexOfCode(line, commentedCodeClosingTag, 0, true) > -1)
                 {
                     inCommentedOutBlock = false;
                     lines[index] = "ignore";
@@ -69,16 +69,16 @@ internal static class CommentConverter
             {
                 if (CodeText.StartsWithAt(line, 0, LineComments.Marker, true, true))
                 {
-                    if (Options.Current.RemovedCodeTag.Length > 0 && CodeText.IndexOfCode(line, abcOpeningTag, 0, true) > -1)
+                    if (Options.Current.RemovedCodeTag.Length > 0 && CodeText.IndexOfCode(line, removedCodeOpeningTag, 0, true) > -1)
                     {
                         inRemovedBlock = true;
                         lines[index] = "ignore"; // remove comment line
                         continue;
                     }
-                    if (Options.Current.CommentedCodeTag.Length > 0 && !inMultilineComment && CodeText.IndexOfCode(line, csOpeningTag, 0, true) > -1)
+                    if (Options.Current.CommentedCodeTag.Length > 0 && !inMultilineComment && CodeText.IndexOfCode(line, commentedCodeOpeningTag, 0, true) > -1)
                     {
                         int slashIndex = StringUtil.IndexOf(line, LineComments.Marker);
-                        if (StringUtil.StartsWith(line.Substring(slashIndex + LineComments.Marker.Length).TrimStart(), csOpeningTag))
+                        if (StringUtil.StartsWith(line.Substring(slashIndex + LineComments.Marker.Length).TrimStart(), commentedCodeOpeningTag))
                         {
                             inCommentedOutBlock = true;
                             lines[index] = "ignore"; // remove comment line
